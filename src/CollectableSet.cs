@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker component with no members.
+/// </summary>
+public class CollectableSet : MonoBehaviour {
+
+
+
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Base type for the train's powers and abilities.
+/// </summary>
+public class TrainUpgrade : Upgrade 
+{}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class TrainUpgradeDisplayInvalidTrackInRed : TrainUpgrade 
+{
+	GameLogic m_GameLogic;
+
+	int m_OldCoinCollectedPerPassengerMultiplier;
+
+	void Awake ()
+	{
+		m_GameLogic = (GameLogic)FindObjectOfType(typeof(GameLogic));
+	}
+
+	void Start ()
+	{
+        // Nothing here turns the setting back off when this object is destroyed.
+        m_GameLogic.ShowInvalidTrackInRed = true;
+	}
+}

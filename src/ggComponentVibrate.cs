@@ -1,0 +1,9 @@
+using UnityEngine;
+
+[AddComponentMenu("CyleTor/Components/Vibrate")]
+public class ggComponentVibrate : ggComponentBase
+{
+	void Update()
+	{
+	}
+}

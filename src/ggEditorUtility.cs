@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ggEditorUtility
+{
+		public ggEditorUtility ()
+		{
+		}
+	
+	
+}
