@@ -104,7 +104,7 @@ public class Collectable : MonoBehaviour
 	{
 		if (m_EventListToPlayOnCollect)
 		{
-			m_EventListToPlayOnCollect.Apply(transform.position, transform.rotation);
+			m_EventListToPlayOnCollect.Apply(transform.position, transform.rotation, false);
 		}
 	}
 

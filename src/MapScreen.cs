@@ -633,6 +633,23 @@ public class MapScreen : MonoBehaviour
 		yield break;
 	}
 
+	/// <summary>
+	/// The first friend at a level sits at levelPosition; the next ones go round it, eight to a
+	/// ring, each ring wider, in the plane of the map (x, y).
+	/// </summary>
+	private Vector3 GetPositionForFacebookProfile(Vector3 levelPosition, int ticker)
+	{
+		if (ticker <= 0)
+		{
+			return levelPosition;
+		}
+
+		int ring = (ticker - 1) / 8;
+		float angle = ((ticker - 1) % 8) * Mathf.PI / 4.0f;
+		float radius = 1.5f * (ring + 1);
+		return levelPosition + new Vector3(Mathf.Cos(angle) * radius, Mathf.Sin(angle) * radius, 0.0f);
+	}
+
 	private void FindFacebookFriends()
 	{
 		BirdcageManager.GetScoreForLevel(GameApplication.KEY_MAX_PLAYED_LEVEL, OnGameProgressionScores, false);

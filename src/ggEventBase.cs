@@ -50,7 +50,7 @@ public class ggEventBase : MonoBehaviour
 	public eType m_Type = eType.Unknown;
 	public bool Enabled = true;
 
-	public bool Debug
+	public bool IsDebug
 	{
 		get { return m_Debug; }
 	}

@@ -10,6 +10,7 @@ public class SuggestedChoice : MonoBehaviour
    public enum eType
    {
       Specialist        = 0,
+      Worker            = Specialist,
       Train             = 1
    }
 

@@ -22,6 +22,7 @@ public class TerrainPiece : Piece
    public enum TerrainType
    {
       Default     = 0,
+      Track       = Default,
       Water       = 1,
       Forest      = 2,
       Rock        = 3,

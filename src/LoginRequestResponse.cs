@@ -1,0 +1,12 @@
+namespace BirdCage
+{
+	/// <summary>
+	/// Login response.
+	/// </summary>
+	public class LoginRequestResponse : UserResponse
+	{
+		public LoginRequestResponse()
+		{
+		}
+	}
+}

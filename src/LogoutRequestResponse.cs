@@ -1,0 +1,12 @@
+namespace BirdCage
+{
+	/// <summary>
+	/// Logout response: the user, now without a token.
+	/// </summary>
+	public class LogoutRequestResponse : UserResponse
+	{
+		public LogoutRequestResponse()
+		{
+		}
+	}
+}

@@ -1,0 +1,12 @@
+namespace BirdCage
+{
+	/// <summary>
+	/// Password reset response.
+	/// </summary>
+	public class PasswordResetRequestResponse : UserResponse
+	{
+		public PasswordResetRequestResponse()
+		{
+		}
+	}
+}

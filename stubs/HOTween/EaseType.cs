@@ -1,0 +1,42 @@
+// Stand-in for the HOTween tweening library's EaseType (Holoville.HOTween); the library's member order, as fields store the number.
+namespace Holoville.HOTween
+{
+	public enum EaseType
+	{
+		Linear,
+		EaseInSine,
+		EaseOutSine,
+		EaseInOutSine,
+		EaseInQuad,
+		EaseOutQuad,
+		EaseInOutQuad,
+		EaseInCubic,
+		EaseOutCubic,
+		EaseInOutCubic,
+		EaseInQuart,
+		EaseOutQuart,
+		EaseInOutQuart,
+		EaseInQuint,
+		EaseOutQuint,
+		EaseInOutQuint,
+		EaseInExpo,
+		EaseOutExpo,
+		EaseInOutExpo,
+		EaseInCirc,
+		EaseOutCirc,
+		EaseInOutCirc,
+		EaseInElastic,
+		EaseOutElastic,
+		EaseInOutElastic,
+		EaseInBack,
+		EaseOutBack,
+		EaseInOutBack,
+		EaseInBounce,
+		EaseOutBounce,
+		EaseInOutBounce,
+		AnimationCurve,
+		EaseInStrong,
+		EaseOutStrong,
+		EaseInOutStrong
+	}
+}

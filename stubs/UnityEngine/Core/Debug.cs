@@ -1,0 +1,26 @@
+// Stand-in for the game engine's Debug (UnityEngine), part of the engine stand-in for running the game's scripts without the engine.
+using System;
+
+namespace UnityEngine
+{
+	// Prints only when EngineHost.LogEnabled: messages to stdout, warnings and errors to stderr.
+	public static class Debug
+	{
+		public static void Log(object message) { Write(Console.Out, "", message); }
+		public static void Log(object message, Object context) { Log(message); }
+		public static void LogWarning(object message) { Write(Console.Error, "Warning: ", message); }
+		public static void LogWarning(object message, Object context) { LogWarning(message); }
+		public static void LogError(object message) { Write(Console.Error, "Error: ", message); }
+		public static void LogError(object message, Object context) { LogError(message); }
+		public static void Break() { }
+		public static void DrawLine(Vector3 start, Vector3 end) { }
+		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f) { }
+		public static void DrawRay(Vector3 start, Vector3 dir) { }
+		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f) { }
+
+		static void Write(System.IO.TextWriter w, string prefix, object message)
+		{
+			if (EngineHost.LogEnabled) w.WriteLine(prefix + (message == null ? "Null" : message.ToString()));
+		}
+	}
+}

@@ -1,0 +1,43 @@
+// Stand-in for the game engine's player loop (UnityEngine): the host's input feeding and GUI record, for running the game's scripts without the engine.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class GuiControl
+	{
+		public string Kind;
+		public string Text;
+		public Rect Rect;
+
+		public override string ToString() { return Kind + " \"" + Text + "\" " + Rect; }
+	}
+
+	public static partial class EngineHost
+	{
+		// Screen pixels, origin bottom-left. Touch 0 begins on the next frame.
+		public static void TouchDown(Vector2 screenPos) { Input.FeedTouch(0, screenPos); }
+		public static void TouchMove(Vector2 screenPos) { Input.FeedTouch(1, screenPos); }
+		public static void TouchUp() { Input.FeedTouch(2, Vector2.zero); }
+
+		// Down on the next frame, up the frame after.
+		public static void PressKey(KeyCode k) { Input.FeedKey(k); }
+
+		// The controls drawn in the last OnGUI pass (GUI coordinates, y down, after GUI.matrix).
+		public static List<GuiControl> GuiControls = new List<GuiControl>();
+
+		// What the engine does when a sound, animation or particle component awakes (its object active, after a
+		// scene load's building): playOnAwake / playAutomatically. For CORE to call where it sends Awake.
+		internal static void AwakeSystems(Component c)
+		{
+			AudioSource source = c as AudioSource;
+			if (source != null && source.enabled && source.playOnAwake && source.clip != null)
+				source.Play();
+			Animation animation = c as Animation;
+			if (animation != null && animation.enabled && animation.playAutomatically && animation.clip != null)
+				animation.Play();
+			ParticleSystem particles = c as ParticleSystem;
+			if (particles != null && particles.playOnAwake)
+				particles.Play(false);
+		}
+	}
+}

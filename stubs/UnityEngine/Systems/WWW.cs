@@ -1,0 +1,109 @@
+// Stand-in for the game engine's WWW and WWWForm (UnityEngine), for running the game's scripts without the engine: real HTTP in the background.
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+	public class WWW : IDisposable
+	{
+		static readonly HttpClient s_Client = new HttpClient();
+		readonly Task m_Task;
+		byte[] m_Bytes;
+		string m_Error;
+
+		public string url { get; private set; }
+
+		public WWW(string url) : this(url, null, null, false) { }
+
+		public WWW(string url, WWWForm form) : this(url, form.data, form.headers, true) { }
+
+		public WWW(string url, byte[] postData, Dictionary<string, string> headers) : this(url, postData, headers, true) { }
+
+		WWW(string url, byte[] postData, Dictionary<string, string> headers, bool post)
+		{
+			this.url = url;
+			m_Task = Task.Run(() => Fetch(post, postData, headers));
+		}
+
+		async Task Fetch(bool post, byte[] postData, Dictionary<string, string> headers)
+		{
+			try
+			{
+				HttpRequestMessage request = new HttpRequestMessage(post ? HttpMethod.Post : HttpMethod.Get, url);
+				if (post)
+					request.Content = new ByteArrayContent(postData ?? new byte[0]);
+				if (headers != null)
+					foreach (KeyValuePair<string, string> h in headers)
+					{
+						if (request.Content != null && h.Key.StartsWith("Content-", StringComparison.OrdinalIgnoreCase))
+						{
+							request.Content.Headers.Remove(h.Key);
+							request.Content.Headers.TryAddWithoutValidation(h.Key, h.Value);
+						}
+						else
+							request.Headers.TryAddWithoutValidation(h.Key, h.Value);
+					}
+				using (HttpResponseMessage response = await s_Client.SendAsync(request).ConfigureAwait(false))
+				{
+					m_Bytes = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
+					if (!response.IsSuccessStatusCode)
+						m_Error = (int)response.StatusCode + " " + response.ReasonPhrase;
+				}
+			}
+			catch (Exception e)
+			{
+				m_Error = e.InnerException != null ? e.InnerException.Message : e.Message;
+			}
+		}
+
+		public bool isDone { get { return m_Task.IsCompleted; } }
+		public float progress { get { return isDone ? 1f : 0f; } }
+
+		// Null on success (and while in flight).
+		public string error { get { return isDone ? m_Error : null; } }
+
+		public byte[] bytes { get { return isDone && m_Bytes != null ? m_Bytes : new byte[0]; } }
+
+		public string text { get { return Encoding.UTF8.GetString(bytes); } }
+
+		// Images are not decoded: the texture stays a blank placeholder.
+		public Texture2D texture { get { return new Texture2D(2, 2); } }
+
+		public void LoadImageIntoTexture(Texture2D tex) { }
+
+		public void Dispose() { }
+	}
+
+	public class WWWForm
+	{
+		readonly List<KeyValuePair<string, string>> m_Fields = new List<KeyValuePair<string, string>>();
+
+		public void AddField(string fieldName, string value) { m_Fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
+
+		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
+
+		// URL-encoded fields.
+		public byte[] data
+		{
+			get
+			{
+				StringBuilder sb = new StringBuilder();
+				foreach (KeyValuePair<string, string> f in m_Fields)
+				{
+					if (sb.Length > 0)
+						sb.Append('&');
+					sb.Append(Uri.EscapeDataString(f.Key)).Append('=').Append(Uri.EscapeDataString(f.Value));
+				}
+				return Encoding.UTF8.GetBytes(sb.ToString());
+			}
+		}
+
+		public Dictionary<string, string> headers
+		{
+			get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; }
+		}
+	}
+}
