@@ -18,6 +18,14 @@ public static partial class Scenes
 		return go;
 	}
 
+	// Make keeps the new object's world position when parenting it; level objects sit at their parent's origin.
+	static GameObject Zero(GameObject go)
+	{
+		go.transform.localPosition = Vector3.zero;
+		go.transform.localRotation = Quaternion.identity;
+		return go;
+	}
+
 	static GameObject TriggerObject(string name, string tag, float radius, Transform parent, Vector3 local)
 	{
 		GameObject go = Make(name, parent);
@@ -114,7 +122,7 @@ public static partial class Scenes
 		tp.m_TrackInvArrowUI = s_InvArrowUI;
 		tp.m_OnBuildParticleEffectToPlay = s_BuildDust;
 		tp.m_MaterialReplacementList = new List<TrackPiece.MaterialReplacement>();
-		GameObject path = Make("path", go.transform);
+		GameObject path = Zero(Make("path", go.transform));
 		tp.m_PathList = path.AddComponent<PathList>();
 		tp.m_PathList.m_TransformList = new List<Transform>();
 		tp.m_Path = tp.m_PathList.m_TransformList;
@@ -201,11 +209,11 @@ public static partial class Scenes
 		GameObject root = Make("passenger", cell.transform);
 		root.transform.localPosition = new Vector3(side, 0.5f, 0);
 		TriggerObject("passenger_trigger", "Passenger", 3, root.transform, Vector3.zero);
-		GameObject body = Make("passenger_body", root.transform);
+		GameObject body = Zero(Make("passenger_body", root.transform));
 		Passenger p = body.AddComponent<Passenger>();
 		p.m_AnimationBatchPerStateList = new List<Passenger.AnimationBatchPerState>();
 		p.m_WalkingTransformCycle = new List<TerrainPiece>();
-		Shape("passenger_mesh", body.transform).AddComponent<Animation>();
+		Zero(Shape("passenger_mesh", body.transform)).AddComponent<Animation>();
 		return p;
 	}
 
@@ -231,12 +239,11 @@ public static partial class Scenes
 	// The treasure hangs on a swing; a spy bird sits beside it.
 	static void TreasureAndBird(TerrainPiece cell, Treasure treasure)
 	{
-		GameObject spot = Make("treasure_spot", cell.transform);
-		spot.transform.localPosition = Vector3.zero;
-		GameObject swing = Make("swing", spot.transform);
-		GameObject holder = Make("holder", swing.transform);
+		GameObject spot = Zero(Make("treasure_spot", cell.transform));
+		GameObject swing = Zero(Make("swing", spot.transform));
+		GameObject holder = Zero(Make("holder", swing.transform));
 		Trigger<TreasureCollectable>("treasure", "TreasureCollectable", 1.5f, holder.transform, new Vector3(0, 0.5f, 2)).m_Treasure = treasure;
-		GameObject bird = Make("bird", spot.transform);
+		GameObject bird = Zero(Make("bird", spot.transform));
 		Trigger<BirdSpyCollectable>("spy_bird", "BirdSpy", 1.5f, bird.transform, new Vector3(0, 0.5f, -2));
 	}
 
@@ -248,14 +255,14 @@ public static partial class Scenes
 
 	static void SecretTunnel(TerrainPiece cell)
 	{
-		GameObject tunnel = Make("secret_tunnel", cell.transform);
+		GameObject tunnel = Zero(Make("secret_tunnel", cell.transform));
 		Trigger<SecretLevelFinderCollectable>("tunnel_entrance", "SecretLevelFound", 1.5f, tunnel.transform, new Vector3(0, 0.5f, 0));
 	}
 
 	static LetterCollectable Letter(TerrainPiece cell)
 	{
 		LetterCollectable l = Trigger<LetterCollectable>("puzzle_letter", "PuzzleLetter", 1.5f, cell.transform, new Vector3(0, 0.5f, 0));
-		Label3D("letter", "", l.transform);
+		Zero(Label3D("letter", "", l.transform));
 		return l;
 	}
 

@@ -27,7 +27,14 @@ public class PlayHost
 	public void Wait(float seconds)
 	{
 		for (float t = 0; t < seconds; t += FrameTime)
-			EngineHost.RunFrame(FrameTime);
+			Frame();
+	}
+
+	// One frame; the backend's replies are awaited first, so they arrive within a frame on every run.
+	public static void Frame()
+	{
+		EngineHost.WaitForRequests(10);
+		EngineHost.RunFrame(FrameTime);
 	}
 
 	// One typed command; false for quit. Unknown commands and names answer with a line of their own.
@@ -80,9 +87,9 @@ public class PlayHost
 		if (at == null)
 			return false;
 		EngineHost.TouchDown(at.Value);
-		EngineHost.RunFrame(FrameTime);
+		Frame();
 		EngineHost.TouchUp();
-		EngineHost.RunFrame(FrameTime);
+		Frame();
 		Wait(0.3f);
 		return true;
 	}
@@ -101,14 +108,14 @@ public class PlayHost
 		Vector2 from = new Vector2(Screen.width / 2f, Screen.height / 2f);
 		float length = Screen.height / 4f;
 		EngineHost.TouchDown(from);
-		EngineHost.RunFrame(FrameTime);
+		Frame();
 		for (int i = 1; i <= 5; i++)
 		{
 			EngineHost.TouchMove(from + d * (length * i / 5f));
-			EngineHost.RunFrame(FrameTime);
+			Frame();
 		}
 		EngineHost.TouchUp();
-		EngineHost.RunFrame(FrameTime);
+		Frame();
 		Wait(0.3f);
 		return true;
 	}

@@ -506,7 +506,6 @@ public class StartOfGameUI : MonoBehaviour
 	//--------------------------------------------------------------------
 	void PurchaseCoinsTouched(int idx, GameObject go)
 	{
-		Debug.Log("TMPDBG PurchaseCoinsTouched");
 		m_PopupPurchaseCoins = (PopupPurchaseCoins)Instantiate(m_PopupPurchaseCoinsPrefab);
 		m_PopupPurchaseCoins.m_GameLogicGlobalSettings = m_Settings;
 		m_PopupPurchaseCoins.m_YesDelegate.m_OnTouchedGUIDelegate = PurchaseCoinsYesTouched;

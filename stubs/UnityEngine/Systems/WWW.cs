@@ -26,7 +26,11 @@ namespace UnityEngine
 		{
 			this.url = url;
 			m_Task = Task.Run(() => Fetch(post, postData, headers));
+			lock (s_InFlight)
+				s_InFlight.Add(m_Task);
 		}
+
+		internal static readonly List<Task> s_InFlight = new List<Task>();
 
 		async Task Fetch(bool post, byte[] postData, Dictionary<string, string> headers)
 		{
