@@ -28,6 +28,9 @@ public static partial class Scenes
 		home.m_PlayButton = Button("Play", 0.5f, 0.5f);
 		home.m_SettingsButton = Button("Settings", 0.3f, 0.2f);
 		home.m_PlayGamesButton = Button("PlayGames", 0.7f, 0.2f);
+		GUIText version = Text("Version", "", 0.92f, 0.04f);
+		version.gameObject.AddComponent<ggDisplayCurrentBundleVersion>();
+		version.gameObject.AddComponent<DisableGUITextWhenNotInDebugMode>();
 
 		PopupSettings settings = Prefab<PopupSettings>("PopupSettings");
 		Transform s = settings.transform;
@@ -154,7 +157,7 @@ public static partial class Scenes
 		ui.m_GoldText = Label3D("gold_text", "", root).GetComponent<TextMesh>();
 		ui.m_SilverText = Label3D("silver_text", "", root).GetComponent<TextMesh>();
 		ui.m_BronzeText = Label3D("bronze_text", "", root).GetComponent<TextMesh>();
-		GameObject play = Make("play", root);
+		GameObject play = Label3D("play", "Play", root);
 		ui.m_StartButtonSphereCollider = play.AddComponent<SphereCollider>();
 		return ui;
 	}
@@ -167,11 +170,44 @@ public static partial class Scenes
 		return stars;
 	}
 
-	static GameObject MapLevel(string scene, Vector3 position)
+	static GameObject MapLevel(string scene, Vector3 position, MapScreen map)
 	{
 		GameObject level = Solid(scene, position, new Vector3(3, 3, 1), null, true).gameObject;
-		level.AddComponent<MapScreenLevel>().m_Icon = Shape("icon", level.transform).transform;
+		level.AddComponent<MapScreenLevel>().m_Icon = Shape("icon", level.transform, scene == SecretLevel ? "secret" : "blank").transform;
+		MapIconLook look = level.AddComponent<MapIconLook>();
+		look.m_Map = map;
+		look.m_Text = Label3D("look", "", level.transform).GetComponent<TextMesh>();
 		return level;
+	}
+
+	// The map's art is blank: this tells in words what a level icon shows while it is on screen: its picture
+	// (the material's name), its stars (* won, o failed, - not played yet) and a treasure when one lies there.
+	class MapIconLook : MonoBehaviour
+	{
+		public MapScreen m_Map;
+		public TextMesh m_Text;
+
+		void LateUpdate()
+		{
+			Vector3 v = Camera.main.WorldToViewportPoint(transform.position);
+			m_Text.renderer.enabled = v.y >= 0 && v.y <= 1;
+			string text = name + ": " + GetComponent<MapScreenLevel>().m_Icon.renderer.sharedMaterial.name.Replace(" (Instance)", "");
+			foreach (Transform child in transform)
+			{
+				if (child.name.Contains("Stars"))
+				{
+					text += ", stars ";
+					foreach (Transform star in child)
+					{
+						Texture t = star.renderer.sharedMaterial.mainTexture;
+						text += t == m_Map.m_StarSuccessTexture ? "*" : t == m_Map.m_StarFailTexture ? "o" : "-";
+					}
+				}
+				if (child.name.StartsWith("Treasure"))
+					text += ", treasure";
+			}
+			m_Text.text = text;
+		}
 	}
 
 	static void BuildMap()
@@ -240,7 +276,7 @@ public static partial class Scenes
 		for (int i = 0; i < Levels.Length; i++)
 		{
 			MapScreen.LevelDetails ld = new MapScreen.LevelDetails(Levels[i], (i + 1).ToString());
-			ld.m_TransformOnMap = MapLevel(Levels[i], new Vector3(-6 + 6 * i, 8 * i, 0)).transform;
+			ld.m_TransformOnMap = MapLevel(Levels[i], new Vector3(-6 + 6 * i, 8 * i, 0), map).transform;
 			map.m_Levels.Add(ld);
 		}
 		map.m_Levels[1].m_ContainSecretTunnel = true;
@@ -248,7 +284,7 @@ public static partial class Scenes
 		map.m_Levels[2].m_StarCountNeeded = 4;
 		map.m_Levels[2].m_UnlockIapKey = "capital_1_unlock";
 		MapScreen.LevelDetails secret = new MapScreen.LevelDetails(SecretLevel, "S");
-		secret.m_TransformOnMap = MapLevel(SecretLevel, new Vector3(6, 4, 0)).transform;
+		secret.m_TransformOnMap = MapLevel(SecretLevel, new Vector3(6, 4, 0), map).transform;
 		secret.m_ParentLevelTransformOnMap = map.m_Levels[1].m_TransformOnMap;
 		map.m_SecretLevels = new List<MapScreen.LevelDetails> { secret };
 	}
@@ -260,6 +296,9 @@ public static partial class Scenes
 		s.m_MusicList = new List<AudioClip> { Clip("map_music", 60) };
 		s.m_DefaultUIButtonSound = Clip("button", 0.2f);
 		s.m_LoadingTipPrefabs = new List<LoadingTip> { LoadingTipPrefab("Tip: swipe ahead of the train to lay track.") };
+		// The leaderboard's pictures: the player's own and three stand-ins beside the gold, silver and bronze scores.
+		s.m_DefaultPlayerFBPic = Blank();
+		s.m_DefaultFBProfilePics = new List<Texture2D> { Blank(), Blank(), Blank() };
 		return s;
 	}
 }

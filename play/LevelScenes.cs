@@ -57,10 +57,7 @@ public static partial class Scenes
 		gl.m_GlobalSettingsPrefab = settings;
 		gl.m_GameUIPrefab = GameUIPrefab(settings);
 		gl.m_AudioBank = voices;
-		gl.m_BasicWorker = fleet.Layman;
 		gl.m_TrainCoinVacuumPrefab = fleet.CoinVacuum;
-		gl.m_DebugTrainPrefab = fleet.Steam;
-		gl.m_DebugWorkerSpecialistPrefab = fleet.Layman;
 		gl.m_SuggestedChoiceList = new List<SuggestedChoice>
 		{
 			Suggestion(SuggestedChoice.eType.Worker, fleet.Lumberjack.gameObject),
@@ -80,17 +77,7 @@ public static partial class Scenes
 			gl.m_PuzzleWordLocString = Loc(go, plan.PuzzleWord, plan.PuzzleWord);
 		gl.m_HasTunnelToSecretLevel = plan.SecretLevel != string.Empty;
 		gl.m_SecretLevelName = plan.SecretLevel;
-		gl.m_SecondaryTrackSetList = new List<TrackPieceSet>();
 		gl.m_TrackSet = TrackSetPrefab();
-		TerrainPieceSet terrains = Make("TerrainSet").AddComponent<TerrainPieceSet>();
-		terrains.m_Set = new List<TerrainPiece> { Done(Make("PlainTerrain").AddComponent<TerrainPiece>()) };
-		gl.m_TerrainSet = gl.m_EdgeTerrainSet = Done(terrains);
-		CollectableSetSet collectables = Make("CollectableSets").AddComponent<CollectableSetSet>();
-		collectables.m_Set = new List<CollectableSet>();
-		gl.m_CollectableSetSet = Done(collectables);
-		ExtraGOSet extras = Make("ExtraGOSet").AddComponent<ExtraGOSet>();
-		extras.m_PrefabList = new List<GameObject>();
-		gl.m_ExtraGOSet = Done(extras);
 	}
 
 	// The camera turns about the level's axis (the rows sit on a cylinder) and looks down on the end of the track.
@@ -117,7 +104,7 @@ public static partial class Scenes
 	// Swipes: up, up, up, right; the station's track joins the turn on (0, 4).
 	static void Level01(LevelPlan plan, Treasure treasure)
 	{
-		StartCell(plan);
+		TerrainPiece start = StartCell(plan);
 		TerrainPiece c1 = Cell(0, 1), c2 = Cell(0, 2), c3 = Cell(0, 3);
 		Cell(0, 4);
 		TerrainPiece s1 = StationCell(1, 4), s2 = StationCell(2, 4);
@@ -129,7 +116,8 @@ public static partial class Scenes
 		PassengerAt(c2, -3);
 		PassengerAt(c3, 3);
 		Pickup(c1, "Wood", Collectable.CollectableType.Wood, 5, new Vector3(0, 0.5f, 0));
-		Pickup(c1, "Coin", Collectable.CollectableType.Coin, 10, new Vector3(0, 0.5f, 3));
+		Pickup(start, "Coin", Collectable.CollectableType.Coin, 10, new Vector3(0, 0.5f, -2));
+		Pickup(start, "Coin", Collectable.CollectableType.Coin, 10, new Vector3(0, 0.5f, 3));
 		Pickup(c2, "Coin", Collectable.CollectableType.Coin, 10, new Vector3(0, 0.5f, 3));
 		TreasureAndBird(c3, treasure);
 		plan.PointsOfInterest.Add(s2.transform);
@@ -137,12 +125,14 @@ public static partial class Scenes
 	}
 
 	// Forest only a lumberjack clears, a bridge the train's switch closes, and a tunnel to the secret level.
-	// Swipes: up, up (forest), up; the bridge joins once closed; up; the station joins. Or up, up, left, left: the tunnel.
+	// It starts at once (no chooser) and pans over the level until a first touch. Swipes: up (a tutorial follows, tap it
+	// away), up (forest), up; the bridge joins once closed; up; the station joins. Or up, up, left, left: the tunnel.
 	static void Level02(LevelPlan plan)
 	{
 		plan.StartWithLumberjack = true;
 		plan.SecretLevel = SecretLevel;
-		StartCell(plan);
+		TerrainPiece start = StartCell(plan);
+		Pickup(start, "Coin", Collectable.CollectableType.Coin, 10, new Vector3(0, 0.5f, -2));
 		TerrainPiece c1 = Cell(0, 1), c3 = Cell(0, 3), c5 = Cell(0, 5);
 		SpecialCell(0, 2, TerrainPiece.TerrainType.Forest);
 		TerrainPiece water = Cell(0, 4, TerrainPiece.TerrainType.Water);

@@ -325,6 +325,8 @@ public static partial class Scenes
 		t.m_CarriagePrefabToUse = carriage;
 		t.m_CarriageCount = 3;
 		t.m_MaximumSpeed = 4;
+		t.m_MinimumSpeedWhenSlowingDown = 1;
+		t.m_SlowDownDistanceThreshold = 5;
 		t.m_Title = Loc(t.gameObject, title, title);
 		t.m_Description = Loc(t.gameObject, title + " train", "Train " + title);
 		t.m_UITexture = Blank();
@@ -438,7 +440,6 @@ public static partial class Scenes
 		GameLogicGlobalSettings s = go.AddComponent<GameLogicGlobalSettings>();
 		s.m_ValidTrackWhiteTexture = Blank();
 		s.m_InvalidTrackRedTexture = Blank();
-		s.m_DefaultUIButtonSound = Clip("button", 0.2f);
 		s.m_ExtraCarriageCoinsCost = 100;
 		s.m_CoinsGCList = new List<GameLogicGlobalSettings.CoinsGenContent>
 		{

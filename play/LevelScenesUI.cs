@@ -263,34 +263,29 @@ public static partial class Scenes
 		return Done(l);
 	}
 
-	static LocalizedString Say(GameObject on, string english, string french)
-	{
-		return Loc(on, english, french);
-	}
-
 	static GameObject EndOfGameUIPrefab()
 	{
 		EndOfGameUI ui = Make("EndOfGameUI").AddComponent<EndOfGameUI>();
 		Transform t = ui.transform;
 		GameObject say = Make("strings", t);
-		ui.m_GameWonLocString = Say(say, "You brought {0} of {1} passengers!", "{0} passagers sur {1} sont arrivés !");
-		ui.m_PerfectGameWonLocString = Say(say, "Perfect! Every passenger arrived!", "Parfait ! Tous les passagers sont arrivés !");
-		ui.m_FoundSecretLevelLocString = Say(say, "You found a secret level!", "Vous avez trouvé un niveau secret !");
-		ui.m_PuzzleLevelCollectedOKLocString = Say(say, "You spelled the word!", "Vous avez trouvé le mot !");
-		ui.m_PuzzleLevelCollectedWrongLocString = Say(say, "All the letters, but in the wrong order!", "Toutes les lettres, mais dans le désordre !");
-		ui.m_PuzzleLevelNotCollectedLocString = Say(say, "Some letters are missing!", "Il manque des lettres !");
-		ui.m_PuzzleLevelRewardLocString = Say(say, "Your reward", "Votre récompense");
-		ui.m_GameLostLocString = Say(say, "No passenger arrived...", "Aucun passager n'est arrivé...");
-		ui.m_TrainCrashedLocString = Say(say, "The train crashed!", "Le train a déraillé !");
-		ui.m_FacebookMsgDefaultLevel_1star = Say(say, "1 star on level {0}!", "1 étoile au niveau {0} !");
-		ui.m_FacebookMsgDefaultLevel_2stars = Say(say, "2 stars on level {0}!", "2 étoiles au niveau {0} !");
-		ui.m_FacebookMsgDefaultLevel_3stars = Say(say, "3 stars on level {0}!", "3 étoiles au niveau {0} !");
-		ui.m_FacebookMsgDefaultLevel_4stars = Say(say, "4 stars on level {0}!", "4 étoiles au niveau {0} !");
-		ui.m_FacebookMsgDefaultLevel_5stars = Say(say, "5 stars on level {0}!", "5 étoiles au niveau {0} !");
-		ui.m_FacebookMsgDefaultLevel_6stars = Say(say, "6 stars on level {0}!", "6 étoiles au niveau {0} !");
-		ui.m_FacebookMsgFoundSecretLevel = Say(say, "I found the secret level after level {0}!", "J'ai trouvé le niveau secret après le niveau {0} !");
-		ui.m_FacebookMsgFoundSecretTreasure = Say(say, "I found the treasure of level {0}!", "J'ai trouvé le trésor du niveau {0} !");
-		ui.m_FacebookMsgPuzzleLevel = Say(say, "I spelled the word of level {0}!", "J'ai trouvé le mot du niveau {0} !");
+		ui.m_GameWonLocString = Loc(say, "You brought {0} of {1} passengers!", "{0} passagers sur {1} sont arrivés !");
+		ui.m_PerfectGameWonLocString = Loc(say, "Perfect! Every passenger arrived!", "Parfait ! Tous les passagers sont arrivés !");
+		ui.m_FoundSecretLevelLocString = Loc(say, "You found a secret level!", "Vous avez trouvé un niveau secret !");
+		ui.m_PuzzleLevelCollectedOKLocString = Loc(say, "You spelled the word!", "Vous avez trouvé le mot !");
+		ui.m_PuzzleLevelCollectedWrongLocString = Loc(say, "All the letters, but in the wrong order!", "Toutes les lettres, mais dans le désordre !");
+		ui.m_PuzzleLevelNotCollectedLocString = Loc(say, "Some letters are missing!", "Il manque des lettres !");
+		ui.m_PuzzleLevelRewardLocString = Loc(say, "Your reward", "Votre récompense");
+		ui.m_GameLostLocString = Loc(say, "No passenger arrived...", "Aucun passager n'est arrivé...");
+		ui.m_TrainCrashedLocString = Loc(say, "The train crashed!", "Le train a déraillé !");
+		ui.m_FacebookMsgDefaultLevel_1star = Loc(say, "1 star on level {0}!", "1 étoile au niveau {0} !");
+		ui.m_FacebookMsgDefaultLevel_2stars = Loc(say, "2 stars on level {0}!", "2 étoiles au niveau {0} !");
+		ui.m_FacebookMsgDefaultLevel_3stars = Loc(say, "3 stars on level {0}!", "3 étoiles au niveau {0} !");
+		ui.m_FacebookMsgDefaultLevel_4stars = Loc(say, "4 stars on level {0}!", "4 étoiles au niveau {0} !");
+		ui.m_FacebookMsgDefaultLevel_5stars = Loc(say, "5 stars on level {0}!", "5 étoiles au niveau {0} !");
+		ui.m_FacebookMsgDefaultLevel_6stars = Loc(say, "6 stars on level {0}!", "6 étoiles au niveau {0} !");
+		ui.m_FacebookMsgFoundSecretLevel = Loc(say, "I found the secret level after level {0}!", "J'ai trouvé le niveau secret après le niveau {0} !");
+		ui.m_FacebookMsgFoundSecretTreasure = Loc(say, "I found the treasure of level {0}!", "J'ai trouvé le trésor du niveau {0} !");
+		ui.m_FacebookMsgPuzzleLevel = Loc(say, "I spelled the word of level {0}!", "J'ai trouvé le mot du niveau {0} !");
 
 		GameObject state = Make("GameState", t);
 		ui.m_GameStateGO = state.transform;

@@ -20,7 +20,18 @@ public class PlayHost
 
 	public void Start(string scene)
 	{
-		EngineHost.LoadScene(scene ?? Scenes.Names[0]);
+		if (Array.IndexOf(Scenes.Levels, scene) >= 0 || scene == Scenes.SecretLevel)
+		{
+			// A level is reached through the map, which gives the game its level order; the player is past the first launch.
+			PlayerPrefs.SetInt("FIRST_TIME_PLAYING", 0);
+			EngineHost.LoadScene(Scenes.Map);
+			if (scene == Scenes.SecretLevel)
+				GameApplication.LoadSecretLevel(scene);
+			else
+				GameApplication.LoadAndStoreCurrentLevel(scene);
+		}
+		else
+			EngineHost.LoadScene(scene ?? Scenes.Names[0]);
 		Wait(0.1f);
 	}
 

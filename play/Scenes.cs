@@ -16,7 +16,7 @@ public static partial class Scenes
 	public const string SecretLevel = "Secret01";
 
 	// In build order: the game counts levels from index 3 (ggDisplayCurrentLevel shows loadedLevel - 2).
-	public static readonly string[] Names = new[] { Splash, Home, Map }.Concat(Levels).Concat(new[] { SecretLevel, Backend }).ToArray();
+	public static readonly string[] Names = new[] { Splash, Home, Map }.Concat(Levels).Concat(new[] { SecretLevel, Backend, SpecialPassengers }).ToArray();
 
 	public static void Build(string name)
 	{
@@ -27,6 +27,7 @@ public static partial class Scenes
 			case Home: BuildHome(); break;
 			case Map: BuildMap(); break;
 			case Backend: BuildBackend(); break;
+			case SpecialPassengers: BuildSpecialPassengers(); break;
 			default:
 				if (Array.IndexOf(Levels, name) >= 0 || name == SecretLevel)
 					BuildLevel(name);

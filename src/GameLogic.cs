@@ -839,6 +839,18 @@ public class GameLogic : MonoBehaviour
 
     private void Start() 
     {
+        // The worker or train this level brings is unlocked with its starting resources.
+        if (m_WorkerToUnlockOnLevelStartup != null && GameApplication.GetWorkerLocked(m_WorkerToUnlockOnLevelStartup.GetTypeAsString()))
+        {
+            GameApplication.SetWorkerUnlocked(m_WorkerToUnlockOnLevelStartup.GetTypeAsString());
+            GameApplication.SetWorkerCount(m_WorkerToUnlockOnLevelStartup.GetTypeAsString(), m_WorkerToUnlockOnLevelStartup.m_ResourceGivenWhenUnlocked);
+        }
+        if (m_TrainToUnlockOnLevelStartup != null && GameApplication.GetTrainLocked(m_TrainToUnlockOnLevelStartup.GetTypeAsString()))
+        {
+            GameApplication.SetTrainUnlocked(m_TrainToUnlockOnLevelStartup.GetTypeAsString());
+            GameApplication.SetTrainCount(m_TrainToUnlockOnLevelStartup.GetTypeAsString(), m_TrainToUnlockOnLevelStartup.m_ResourceGivenWhenUnlocked);
+        }
+
         // the camera just need to start panning
         m_Camera.StartCamera();
 

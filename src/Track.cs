@@ -411,7 +411,7 @@ Track: MonoBehaviour
 				// However if not we have to invert the old track back ...
 				if (m_ConnectedTrackInfoList.Count == trackCountBeforeReconnect)
 				{
-					ctp.InvertPath(true);
+					ctp.UnInvertPath(true);
 				}
             }
             else

@@ -1,0 +1,178 @@
+using Prime31;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+// The world map on the saved progress, its level panel, the capital's unlock, scrolling and the way home;
+// the coin store popup of a level's pre-level chooser.
+public class MapTests
+{
+	// A player who has launched the game before, with the given progress set through the game's own setters.
+	static PlayHost Begin(string scene, System.Action progress = null)
+	{
+		EngineHost.Reset();
+		PlayHost host = new PlayHost();
+		PlayerPrefs.SetInt("FIRST_TIME_PLAYING", 0);
+		if (progress != null)
+			progress();
+		host.Start(scene);
+		host.Wait(0.6f);
+		return host;
+	}
+
+	static void Stars(string level, int stars)
+	{
+		GameApplication.SetStarCountOnLevel(level, stars);
+		GameApplication.StarCount += stars;
+	}
+
+	[Fact]
+	public void FirstLaunchLoadsTheFirstLevel()
+	{
+		EngineHost.Reset();
+		new PlayHost().Start(Scenes.Map);
+		Assert.Equal("Level01", Application.loadedLevelName);
+		Assert.Equal(0, PlayerPrefs.GetInt("FIRST_TIME_PLAYING", 1));
+	}
+
+	[Fact]
+	public void IconsFollowTheSavedProgress()
+	{
+		PlayHost host = Begin(Scenes.Map, () =>
+		{
+			Stars("Level01", 3);
+			Stars("Level02", 1);
+			Stars("Level03_CAP", 5);
+			GameApplication.SetTreasureCollected("Level01");
+			GameApplication.SetSecretLevelFound(Scenes.SecretLevel);
+		});
+		host.Swipe("up");
+		string look = host.Look();
+		Assert.Contains("Level01: city_1_left, stars ***, treasure", look);
+		Assert.Contains("Level02: city_1_left, stars *--", look);
+		Assert.Contains("Level03_CAP: capital_left, stars *****o", look);
+		Assert.Contains("Secret01: secret, stars ---", look);
+
+		// Without the secret found and short of the capital's stars: both stay locked, the capital shows what it needs.
+		host = Begin(Scenes.Map, () => { Stars("Level01", 2); Stars("Level02", 1); });
+		look = host.Look();
+		Assert.Contains("Level03_CAP: locked_city", look);
+		Assert.Contains("Secret01: locked_secret", look);
+		Assert.Equal("4", GameObject.Find("LockStar(Clone)").GetComponentInChildren<TextMesh>().text);
+	}
+
+	[Fact]
+	public void ALevelTappedShowsItsScoresThenLoadsOnASecondTap()
+	{
+		PlayHost host = Begin(Scenes.Map, () => { Stars("Level01", 2); PlayerPrefs.SetInt("Level01_COIN", 25); });
+		Assert.True(host.Tap("Level01"));
+		PreLevelUI panel = (PreLevelUI)Object.FindObjectOfType(typeof(PreLevelUI));
+		Assert.Equal("1", panel.m_LevelIdText.text);
+		Assert.Equal(new[] { "30", "25", "20" }, new[] { panel.m_GoldText.text, panel.m_SilverText.text, panel.m_BronzeText.text });
+
+		host.Wait(0.5f);
+		host.Tap("Level01");
+		Assert.Contains("Tip: swipe ahead of the train to lay track.", host.Look());
+		host.Wait(6);
+		Assert.Equal("Level01", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void TheCapitalStaysLockedWhenTheStoreIsNotPaid()
+	{
+		PlayHost host = Begin(Scenes.Map, () => { Stars("Level01", 2); Stars("Level02", 1); });
+		host.Swipe("down");
+		host.Tap("Level03_CAP");
+		Assert.Contains("Unlock this capital now instead of collecting 4 stars?", host.Look());
+		host.Tap("Yes");
+		Assert.DoesNotContain("Unlock this capital", host.Look());
+		Assert.Contains("Level03_CAP: locked_city", host.Look());
+		Assert.Equal(3, GameApplication.StarCount);
+
+		// Paid: the missing star is given, the section and the capital are bought and the map shows it open.
+		IAP.TestPaidProducts.Add("capital_1_unlock");
+		try
+		{
+			host.Tap("Level03_CAP");
+			host.Tap("Yes");
+			host.Wait(0.6f);
+			host.Swipe("down");
+			Assert.Contains("Level03_CAP: capital_left, stars ------", host.Look());
+			Assert.Equal(4, GameApplication.StarCount);
+			Assert.True(GameApplication.HasThisGameSectionBeenUnlocked("capital_1_unlock"));
+			Assert.True(GameApplication.HasLevelBeenPurchased("Level03_CAP"));
+		}
+		finally
+		{
+			IAP.TestPaidProducts.Clear();
+		}
+	}
+
+	[Fact]
+	public void WinningWithoutTheStarsForTheNextLevelShowsTheLockedMessageOnce()
+	{
+		// The map is seen with Level02 not played yet, so its next level is the capital.
+		PlayHost host = Begin(Scenes.Map, () => Stars("Level01", 2));
+		GameApplication.LoadAndStoreCurrentLevel("Level02");
+		Stars("Level02", 1);
+		// What the results screen's Continue does once the level is won.
+		GameApplication.LoadNextLevel();
+		host.Wait(0.2f);
+		Assert.Equal(Scenes.Map, Application.loadedLevelName);
+		Assert.Contains("You need 4 stars to play level 3", host.Look());
+		host.Tap("Level01");
+		Assert.DoesNotContain("You need", host.Look());
+
+		GameApplication.LoadCurrentWorldMap();
+		host.Wait(0.2f);
+		Assert.DoesNotContain("You need", host.Look());
+	}
+
+	[Fact]
+	public void SwipesScrollTheMapAndBackOrEscapeGoHome()
+	{
+		PlayHost host = Begin(Scenes.Map);
+		float y = Camera.main.transform.position.y;
+		host.Swipe("down");
+		Assert.True(Camera.main.transform.position.y > y + 1);
+		host.Swipe("up");
+		Assert.Equal(y, Camera.main.transform.position.y, 2);
+
+		host.Tap("Back");
+		Assert.Equal(Scenes.Home, Application.loadedLevelName);
+		host = Begin(Scenes.Map);
+		EngineHost.PressKey(KeyCode.Escape);
+		host.Wait(0.2f);
+		Assert.Equal(Scenes.Home, Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void CoinPacksArePricedByTheStoreAndAddCoinsOnlyWhenPaid()
+	{
+		GameApplication.AddIapProduct(new IAPProduct { productId = "coins_2000", price = "1.99", currencyCode = "EUR" });
+		PlayHost host = Begin("Level01");
+		host.Tap("TutoOK");
+		host.Tap("SuggestionTutorialPage1");
+		host.Tap("SuggestionTutorialPage2");
+		host.Wait(0.5f);
+		Assert.True(host.Tap("BuyCoins"));
+		Assert.Contains("EUR1.99", host.Look());
+		host.Tap("Pack2");
+		host.Tap("Yes");
+		Assert.DoesNotContain("EUR1.99", host.Look());
+		Assert.Equal(0, GameApplication.CoinScore);
+
+		IAP.TestPaidProducts.Add("coins_2000");
+		try
+		{
+			host.Tap("BuyCoins");
+			host.Tap("Pack2");
+			host.Tap("Yes");
+			Assert.Equal(2000, GameApplication.CoinScore);
+		}
+		finally
+		{
+			IAP.TestPaidProducts.Clear();
+		}
+	}
+}
