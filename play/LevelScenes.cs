@@ -17,6 +17,7 @@ public static partial class Scenes
 		public string PuzzleWord;
 		public string SecretLevel = string.Empty;
 		public bool StartWithLumberjack;
+		public int Wood = 50;
 	}
 
 	static Transform s_LevelRoot;
@@ -55,6 +56,7 @@ public static partial class Scenes
 		};
 		GameLogic gl = go.AddComponent<GameLogic>();
 		gl.m_GlobalSettingsPrefab = settings;
+		gl.m_StartupWoodStock = plan.Wood;
 		gl.m_GameUIPrefab = GameUIPrefab(settings);
 		gl.m_AudioBank = voices;
 		gl.m_TrainCoinVacuumPrefab = fleet.CoinVacuum;
@@ -100,7 +102,8 @@ public static partial class Scenes
 		return start;
 	}
 
-	// Three passengers, a station reached through a turn, coins, wood, a treasure with a spy bird and the first tutorial.
+	// Three passengers, a station reached through a turn, coins, wood, a treasure with a spy bird and the first tutorial;
+	// the train coming into the station opens its gate, the station chimney smokes.
 	// Swipes: up, up, up, right; the station's track joins the turn on (0, 4).
 	static void Level01(LevelPlan plan, Treasure treasure)
 	{
@@ -120,6 +123,8 @@ public static partial class Scenes
 		Pickup(start, "Coin", Collectable.CollectableType.Coin, 10, new Vector3(0, 0.5f, 3));
 		Pickup(c2, "Coin", Collectable.CollectableType.Coin, 10, new Vector3(0, 0.5f, 3));
 		TreasureAndBird(c3, treasure);
+		StationGate(s1);
+		Chimney(s2);
 		plan.PointsOfInterest.Add(s2.transform);
 		plan.Tutorial = TutorialObject("Tutorial", "Swipe where the track should go: the workers build it, the train follows. Tap OK.", true);
 	}
@@ -155,10 +160,11 @@ public static partial class Scenes
 		plan.AdvancedTutorials.Add(forest);
 	}
 
-	// The capital: six passengers (six stars), a halfway station to drop the first three, a forest beside the line.
-	// Swipes: up nine times.
+	// The capital: six passengers (six stars), a halfway station to drop the first three, a forest beside the line, and
+	// wood for five pieces: the later ones cost coins. Swipes: up nine times.
 	static void Level03Capital(LevelPlan plan)
 	{
+		plan.Wood = 10;
 		StartCell(plan);
 		for (int y = 1; y <= 8; y++)
 		{

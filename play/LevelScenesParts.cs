@@ -486,4 +486,57 @@ public static partial class Scenes
 		go.AddComponent<EndOfTrackCollider>();
 		return Done(go);
 	}
+
+	// ---- scene scripting ----
+
+	// On the station's track (only the train passes there): as it comes in, the gate rises, a bell rings, a sign hops up
+	// for two seconds.
+	static void StationGate(TerrainPiece station)
+	{
+		GameObject gate = Zero(Shape("station_gate", station.transform));
+		GameObject sign = Zero(Label3D("station_sign", "Welcome to the station!", station.transform));
+		TransformJumper hop = sign.AddComponent<TransformJumper>();
+		hop.m_LocalPos = new Vector3(0, 1, 0);
+		hop.m_Repeat = false;
+		sign.SetActive(false);
+		GameObject trigger = TriggerObject("gate_trigger", "Untagged", 1, station.transform, new Vector3(0, 0.5f, 0));
+		ggEventControlMoveGameObject lift = trigger.AddComponent<ggEventControlMoveGameObject>();
+		lift.m_GameObjectToMove = gate;
+		lift.m_UseOffset = true;
+		lift.m_EndOffset = new Vector3(0, 3, 0);
+		lift.m_Duration = 1;
+		ggEventPlayAudio bell = trigger.AddComponent<ggEventPlayAudio>();
+		bell.AudioClip = Clip("gate_bell", 1);
+		ggEventActivateGameObject show = trigger.AddComponent<ggEventActivateGameObject>();
+		show.GameObject = sign;
+		ggEventInactivateGameObject hide = trigger.AddComponent<ggEventInactivateGameObject>();
+		hide.GameObject = sign;
+		hide.m_Delay = 2;
+		ggEventListHolder events = Events(trigger);
+		events.m_EventList.AddRange(new ggEventBase[] { lift, bell, show, hide });
+		trigger.AddComponent<ggActionTriggerEnter>().m_EventListHolder = events;
+	}
+
+	// The station's chimney puffs smoke every two seconds; each puff grows, fades and goes.
+	static void Chimney(TerrainPiece station)
+	{
+		GameObject puff = Shape("smoke_puff");
+		puff.AddComponent<TransformScaler>().m_Duration = 2;
+		ggFadeMaterial fade = puff.AddComponent<ggFadeMaterial>();
+		fade.m_FromValue = 0;
+		fade.m_ToValue = 0.8f;
+		fade.m_FadeInDuration = 0.5f;
+		fade.m_StayDuration = 0.5f;
+		fade.m_AutoSuicide = true;
+		GameObject chimney = Make("chimney", station.transform);
+		chimney.transform.localPosition = new Vector3(3, 3, 3);
+		ggEventSpawnGameObjectAt spawn = chimney.AddComponent<ggEventSpawnGameObjectAt>();
+		spawn.PrefabToInstantiate = Done(puff);
+		spawn.Transform = chimney.transform;
+		ggEventListHolder events = Events(chimney);
+		events.m_EventList.Add(spawn);
+		ggActionRepeat repeat = chimney.AddComponent<ggActionRepeat>();
+		repeat.m_PauseDuration = 2;
+		repeat.m_EventListHolder = events;
+	}
 }

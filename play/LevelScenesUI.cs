@@ -150,9 +150,9 @@ public static partial class Scenes
 		ui.m_CoinCountUI = wallet.AddComponent<CoinCountUI>();
 		ui.m_CoinCountUI.m_GuiText = Text("WalletCoins", "0", 0.8f, 0.95f, wallet.transform);
 		ui.m_PurchaseCoinsButton = Touchable("BuyCoins", 0.93f, 0.93f, 64, 48, t);
-		// Swipes across the upper half turn the trains, across the lower half the workers.
-		ui.m_TrainCircleMenuPrefab = CircleMenuPrefab("TrainCarousel", new Rect(0, 0.5f, 1, 0.5f), new Vector3(0, 2, 12));
-		ui.m_WorkerCircleMenuPrefab = CircleMenuPrefab("WorkerCarousel", new Rect(0, 0, 1, 0.5f), new Vector3(0, -2, 12));
+		// A swipe ending on the right half turns the trains, on the left half the workers (swipes start mid-screen).
+		ui.m_TrainCircleMenuPrefab = CircleMenuPrefab("TrainCarousel", new Rect(0.5f, 0, 0.5f, 1), new Vector3(0, 2, 12));
+		ui.m_WorkerCircleMenuPrefab = CircleMenuPrefab("WorkerCarousel", new Rect(0, 0, 0.5f, 1), new Vector3(0, -2, 12));
 		ui.m_TrainText = Text("TrainName", "", 0.5f, 0.72f, t);
 		ui.m_AddTrainsButton = Touchable("AddTrains", 0.75f, 0.72f, 48, 48, t);
 		ui.m_CarriageText = Text("CarriageCount", "", 0.3f, 0.6f, t);

@@ -84,8 +84,15 @@ public class PlayHost
 					Wait(0.2f);
 				}
 				break;
+			case "pause":
+				// The app goes to the background for a frame and comes back.
+				EngineHost.SetApplicationPause(true);
+				Frame();
+				EngineHost.SetApplicationPause(false);
+				Wait(0.2f);
+				break;
 			default:
-				output.AppendLine("commands: tap NAME, swipe up|down|left|right, key NAME, wait SECONDS, look, quit");
+				output.AppendLine("commands: tap NAME, swipe up|down|left|right, key NAME, pause, wait SECONDS, look, quit");
 				break;
 		}
 		output.Append(Look());

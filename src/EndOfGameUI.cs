@@ -947,9 +947,8 @@ public class EndOfGameUI : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Order of a win: level coins, then wood converted at its rate, then the total counter, then
-	/// any reward, then buttons, stars, save and leaderboard. The timer rate and timer are not used
-	/// here.
+	/// Order of a win: level coins, then wood and time left converted at their rates, then the total
+	/// counter, then any reward, then buttons, stars, save and leaderboard.
 	/// </summary>
 	IEnumerator UpdateFinalScore()
 	{
@@ -965,6 +964,14 @@ public class EndOfGameUI : MonoBehaviour
 													m_WoodStock.GetCurrent(),
 													m_WoodToCoinConversionRate,
 													m_WoodStock.m_GuiText) );
+		}
+		
+		if(m_TimeToCoinConversionRate > 0)
+		{
+			yield return StartCoroutine( AnimGuiTexts(m_UpdateFinalScoreAnimDurationPerCoin, 
+													m_Timer.GetRemainingTime(),
+													m_TimeToCoinConversionRate,
+													m_Timer.guiText) );
 		}
 
 		yield return StartCoroutine( AnimCoinTotalGuiText(m_UpdateFinalScoreAnimDurationPerCoin, 

@@ -982,6 +982,7 @@ public class GameLogic : MonoBehaviour
         m_AddExtraWorkerIcon.SkipUpdate = false;
         m_RewindIcon.SkipUpdate = false;
         m_PauseIcon.SkipUpdate = false;
+        m_IgnoreApplicationPause = false;
 
         ShowTrainPowerUpIcon(true);
 
@@ -1243,7 +1244,17 @@ public class GameLogic : MonoBehaviour
     void Cleanup()
     {
         // Shared teardown for win, crash and secret-level endings. m_InGame becomes false, so any
-        // later ending call returns early.
+        // later ending call returns early. Tutorials are hidden first, as hiding one shows the rewind icon again.
+        if (currentTutorial != null)
+        {
+            ShowTutorial(currentTutorial, false);
+        }
+
+        if (prevCurrentTutorial != null)
+        {
+            ShowTutorial(prevCurrentTutorial, false);
+        }
+
         m_IgnoreApplicationPause = true;
         m_InGame = false;
         m_Timer.Stop();
@@ -1259,16 +1270,6 @@ public class GameLogic : MonoBehaviour
         ShowTrainPowerUpIcon(false);
         m_RewindIcon.ShowMe(false);
         m_AddExtraWorkerIcon.ShowMe(false);
-
-        if (currentTutorial != null)
-        {
-            ShowTutorial(currentTutorial, false);
-        }
-
-        if (prevCurrentTutorial != null)
-        {
-            ShowTutorial(prevCurrentTutorial, false);
-        }
     }
 
     public bool InGame()
@@ -2763,6 +2764,7 @@ public class GameLogic : MonoBehaviour
             && !m_DemoMode
             && (m_StartOfGameUI == null)
             && m_AutoPauseAllowed
+            && m_InGame
             && m_PauseIcon)
         {
             if (!m_Paused)

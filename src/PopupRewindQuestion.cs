@@ -92,7 +92,7 @@ public class PopupRewindQuestion : PopupYesOrNo
 	public void UnSetSelfDisabledWhileTutorialIsUp()
 	{
 		m_SelfDisabledWhileTutorialIsUp = false;
-		m_YesDelegate.m_CanUpdate = true;
+		m_YesDelegate.m_CanUpdate = m_RewindCount > 0;
 		m_NoDelegate.m_CanUpdate = true;
 	}
 

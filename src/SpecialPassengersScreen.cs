@@ -20,7 +20,7 @@ public class SpecialPassengersScreen : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{
-		//TMPOFF
+		m_BackButton.m_OnTouchedGUIDelegate = ( idx, go ) => GameApplication.LoadHomeScreen() ;
 		// NOTE : assuming width = 1.0 , height = 1.5
 		float aspectRatio = (float) Screen.width / Screen.height ;
 		float h = 1.5f ;

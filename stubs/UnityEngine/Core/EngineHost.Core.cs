@@ -541,6 +541,13 @@ namespace UnityEngine
 				if (mb.m_Awoken && !mb.m_Destroyed && mb.m_GameObject.activeInHierarchy) Send(mb, "OnLevelWasLoaded", Application.loadedLevel);
 		}
 
+		// The app goes to the background (true) or comes back (false): OnApplicationPause to every active behaviour.
+		public static void SetApplicationPause(bool paused)
+		{
+			foreach (MonoBehaviour mb in s_Behaviours.ToArray())
+				if (mb.m_EnabledSent && !mb.m_Destroyed) Send(mb, "OnApplicationPause", paused);
+		}
+
 		// The object and its children become a prefab: no messages, not found, cloned into live objects by Instantiate.
 		public static void MakePrefab(GameObject go)
 		{
