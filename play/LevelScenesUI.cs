@@ -193,6 +193,10 @@ public static partial class Scenes
 		wood.m_GuiText = Text("Wood", "0", 0.23f, 0.96f, wood.transform);
 
 		Text("Timer", "0", 0.45f, 0.96f, t).gameObject.AddComponent<Timer>();
+		GUIText level = Text("CurrentLevel", "", 0.5f, 0.03f, t);
+		level.gameObject.AddComponent<ggDisplayCurrentLevel>();
+		level.gameObject.AddComponent<DisableGUITextWhenNotInDebugMode>();
+		Make("Framerate", t).AddComponent<ggDisplayFramerate>();
 		Button("TreasureIcon", 0.35f, 0.95f, 32, 32, t).gameObject.AddComponent<TreasureIcon>();
 
 		PassengerCollectedInGameUI passengers = Make("PassengerUI", t).AddComponent<PassengerCollectedInGameUI>();

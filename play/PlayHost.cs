@@ -179,6 +179,9 @@ public class PlayHost
 		foreach (TextMesh t in Object.FindObjectsOfType(typeof(TextMesh)).Cast<TextMesh>())
 			if (!string.IsNullOrEmpty(t.text) && (t.GetComponent<Renderer>() == null || t.GetComponent<Renderer>().enabled))
 				sb.AppendLine("  " + t.text.Replace("\n", " / "));
+		foreach (GuiControl c in EngineHost.GuiControls)
+			if (c.Kind != "Button" && !string.IsNullOrEmpty(c.Text))
+				sb.AppendLine("  " + c.Text.Replace("\n", " / "));
 		List<string> buttons = Visible<GUITexture>().Where(t => t.texture != null && t.color.a > 0).Select(t => t.name)
 			.Concat(EngineHost.GuiControls.Where(c => c.Kind == "Button").Select(c => c.Text))
 			.Concat(Scenes.Tappable())

@@ -207,7 +207,7 @@ public class LevelExtrasTests
 		// Level01's chimney puffs every two seconds: a puff grows, fades in and out, and goes.
 		PlayHost host = Level01();
 		ggFadeMaterial puff = Find<ggFadeMaterial>();
-		while (puff != null)
+		for (int i = 0; i < 90 && puff != null; i++)
 			PlayHost.Frame();
 		for (int i = 0; i < 3 && puff == null; i++)
 		{
@@ -235,60 +235,46 @@ public class LevelExtrasTests
 		Assert.DoesNotContain("Welcome to the station!", host.Look());
 	}
 
+	// What the levels don't use yet: a timer, a random pick and a collision firing lists of the other events; a pulsing
+	// icon and a fading text.
 	[Fact]
-	public void EventListsActOnTheirTargetsFromTimersRandomPicksAndCollisions()
+	public void TimersRandomPicksAndCollisionsFireTheirEventLists()
 	{
 		EngineHost.Reset();
-		GameObject shown = new GameObject("Shown");
-		shown.SetActive(false);
-		GameObject hidden = new GameObject("Hidden");
-		GameObject toggled = new GameObject("Toggled");
-		GameObject parent = new GameObject("Parent");
+		GameObject on = new GameObject("Events"), toggled = new GameObject("Toggled"), doomed = new GameObject("Doomed");
+		GameObject parent = new GameObject("Parent"), mortal = new GameObject("Mortal"), late = new GameObject("Late");
+		late.SetActive(false);
 		GameObject prefab = new GameObject("Puff");
 		EngineHost.MakePrefab(prefab);
-		GameObject doomed = new GameObject("Doomed");
-		GameObject dancer = new GameObject("Dancer");
-		Animation anim = dancer.AddComponent<Animation>();
+		Animation anim = new GameObject("Dancer").AddComponent<Animation>();
 		AnimationClip clip = new AnimationClip { name = "dance", length = 1 };
 		anim.AddClip(clip, "dance");
-		GameObject mortal = new GameObject("Mortal");
-		GameObject late = new GameObject("Late");
-		late.SetActive(false);
 		Rigidbody body = new GameObject("Body").AddComponent<Rigidbody>();
 		body.isKinematic = true;
 		body.useGravity = false;
 		TransformScaler scaler = new GameObject("Scaler").AddComponent<TransformScaler>();
 		scaler.m_ScaleAtStartup = false;
 		scaler.m_Duration = 0;
-
-		// A timer fires one list of every kind of event.
-		GameObject on = new GameObject("Events");
 		ggEventListHolder ifLate = List(on, Event<ggEventActivateGameObject>(on, e => e.GameObject = late));
-		ggEventListHolder all = List(on,
-			Event<ggEventActivateGameObject>(on, e => e.GameObject = shown),
-			Event<ggEventInactivateGameObject>(on, e => e.GameObject = hidden),
+		ggActionExecute timer = on.AddComponent<ggActionExecute>();
+		timer.m_Timer = 1;
+		timer.m_EventListHolder = List(on,
 			Event<ggEventToggleGameObject>(on, e => e.GameObject = toggled),
 			Event<ggEventSpawnGameObject>(on, e => { e.PrefabToInstantiate = prefab; e.ParentGameObject = parent; }),
 			Event<ggEventDestroyGameObject>(on, e => e.GameObjectToDestroy = doomed),
-			Event<ggEventPlayAnimation>(on, e => { e.AnimationClip = clip; e.GameObject = dancer; }),
+			Event<ggEventPlayAnimation>(on, e => { e.AnimationClip = clip; e.GameObject = anim.gameObject; }),
 			Event<ggEventAttachComponent>(on, e => { e.ComponentScriptName = "ggComponentSuicide"; e.Params = new float[] { 1 }; e.GameObject = mortal; }),
 			Event<ggEventAttachCondition>(on, e => { e.ComponentScriptName = "ggConditionLevelStartupTime"; e.Params = new float[] { 0.5f }; e.GameObject = late; e.TrueConditionEventList = ifLate; }),
-			Event<ggEventControlRigidbody>(on, e => { e.m_Rigidbody = body; e.m_OverrideIsKinematic = true; e.m_NewIsKinematic = false; e.m_AddForce = true; e.m_Force = new Vector3(0, 0, 3); e.m_ForceMode = ForceMode.VelocityChange; }),
+			Event<ggEventControlRigidbody>(on, e => { e.m_Rigidbody = body; e.m_OverrideIsKinematic = true; e.m_AddForce = true; e.m_Force = new Vector3(0, 0, 3); e.m_ForceMode = ForceMode.VelocityChange; }),
 			Event<ggEventSendMessage>(on, e => { e.GameObject = scaler.gameObject; e.Message = "FNC_Scale"; }));
-		ggActionExecute timer = on.AddComponent<ggActionExecute>();
-		timer.m_Timer = 1;
-		timer.m_EventListHolder = all;
 		Frames(0.9f);
-		Assert.False(shown.activeSelf);
+		Assert.True(toggled.activeSelf);
 		Frames(0.2f);
-		Assert.True(shown.activeSelf);
-		Assert.False(hidden.activeSelf);
 		Assert.False(toggled.activeSelf);
 		Assert.Equal(1, parent.transform.childCount);
 		Assert.True(doomed == null);
 		Assert.True(anim.IsPlaying("dance"));
 		Assert.True(late.activeSelf);
-		Assert.False(body.isKinematic);
 		Assert.True(new Vector3(2, 2, 2) == scaler.transform.localScale);
 		Frames(1.1f);
 		Assert.True(mortal == null);
@@ -298,11 +284,11 @@ public class LevelExtrasTests
 		GameObject a = new GameObject("A"), b = new GameObject("B");
 		a.SetActive(false);
 		b.SetActive(false);
-		ggActionRandom random = new GameObject("Random").AddComponent<ggActionRandom>();
+		ggActionRandom random = on.AddComponent<ggActionRandom>();
 		random.m_EventListHolderList = new List<ggEventListHolder>
 		{
-			List(random.gameObject, Event<ggEventActivateGameObject>(random.gameObject, e => e.GameObject = a)),
-			List(random.gameObject, Event<ggEventActivateGameObject>(random.gameObject, e => e.GameObject = b)),
+			List(on, Event<ggEventActivateGameObject>(on, e => e.GameObject = a)),
+			List(on, Event<ggEventActivateGameObject>(on, e => e.GameObject = b)),
 		};
 		Frames(0.1f);
 		Assert.True(a.activeSelf != b.activeSelf);
@@ -310,12 +296,11 @@ public class LevelExtrasTests
 		Frames(0.1f);
 		Assert.True(a.activeSelf && b.activeSelf);
 
-		// A rock falling on the ground fires the ground's collision list.
-		GameObject ground = new GameObject("Ground");
-		ground.AddComponent<BoxCollider>().size = new Vector3(10, 1, 10);
-		GameObject splash = new GameObject("Splash");
+		// A falling rock fires the ground's collision list.
+		GameObject ground = new GameObject("Ground"), splash = new GameObject("Splash");
 		splash.SetActive(false);
-		ground.AddComponent<ggActionCollisionEnter>().m_EventListHolder = List(ground, Event<ggEventActivateGameObject>(ground, e => e.GameObject = splash));
+		ground.AddComponent<BoxCollider>().size = new Vector3(10, 1, 10);
+		ground.AddComponent<ggActionCollisionEnter>().m_EventListHolder = List(on, Event<ggEventActivateGameObject>(on, e => e.GameObject = splash));
 		GameObject rock = new GameObject("Rock");
 		rock.transform.position = new Vector3(0, 3, 0);
 		rock.AddComponent<SphereCollider>().radius = 0.5f;

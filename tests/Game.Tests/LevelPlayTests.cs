@@ -257,13 +257,12 @@ public class LevelPlayTests
 		host.Tap("WoodIcon");
 		TrackPiece bridge = GameObject.Find("bridge").GetComponent<TrackPiece>();
 		Assert.False(bridge.m_TrackCanBeConnected);
-		foreach (string way in new[] { "up", "up", "up" })
+		// Each piece is laid once the one before is built.
+		foreach (string way in new[] { "up", "up", "up", "left" })
 		{
 			host.Swipe(way);
-			host.Wait(1.5f);
+			host.Wait(3);
 		}
-		host.Swipe("left");
-		host.Wait(2);
 		host.Swipe("left");
 		host.Wait(10);
 		Assert.True(bridge.m_TrackCanBeConnected);

@@ -338,11 +338,12 @@ namespace UnityEngine
 			public override int GetHashCode() { return RuntimeHelpers.GetHashCode(A) ^ RuntimeHelpers.GetHashCode(B); }
 		}
 
-		static HashSet<Contact> s_Contacts = new HashSet<Contact>();
+		// The touching pairs of the last step, in the order found (so that messages go out the same on every run).
+		static List<Contact> s_Contacts = new List<Contact>();
 
 		internal static void ResetState()
 		{
-			s_Contacts = new HashSet<Contact>();
+			s_Contacts = new List<Contact>();
 			gravity = s_DefaultGravity;
 		}
 
@@ -431,12 +432,13 @@ namespace UnityEngine
 					});
 				}
 
-			HashSet<Contact> previous = s_Contacts;
-			s_Contacts = new HashSet<Contact>(touching);
+			List<Contact> previous = s_Contacts;
+			HashSet<Contact> was = new HashSet<Contact>(previous), now = new HashSet<Contact>(touching);
+			s_Contacts = touching;
 			foreach (Contact c in touching)
-				Send(c, previous.Contains(c) ? "Stay" : "Enter");
+				Send(c, was.Contains(c) ? "Stay" : "Enter");
 			foreach (Contact c in previous)
-				if (!s_Contacts.Contains(c))
+				if (!now.Contains(c))
 					Send(c, "Exit");
 		}
 
