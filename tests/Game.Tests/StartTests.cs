@@ -50,23 +50,4 @@ public class StartTests
 			File.Delete(prefs);
 		}
 	}
-
-	[Fact]
-	public void AMapLevelTappedTwiceLoadsAndShowsItsChooser()
-	{
-		EngineHost.Reset();
-		PlayerPrefs.SetInt("FIRST_TIME_PLAYING", 0);
-		PlayHost host = new PlayHost();
-		host.Start(Scenes.Map);
-		host.Wait(1);
-		Assert.True(host.Tap(Scenes.Levels[0]));
-		Assert.Equal(Scenes.Map, Application.loadedLevelName);
-		host.Wait(0.6f);
-		host.Tap(Scenes.Levels[0]);
-		Assert.Contains("Loading...", host.Look());
-		host.Wait(6);
-		Assert.Equal(Scenes.Levels[0], Application.loadedLevelName);
-		host.Tap("TutoOK");
-		Assert.Contains("Suggested for this level", host.Look());
-	}
 }

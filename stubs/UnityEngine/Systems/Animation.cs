@@ -105,7 +105,6 @@ namespace UnityEngine
 		AnimationClip m_Clip;
 		WrapMode m_WrapMode;
 		List<AnimationState> m_States = new List<AnimationState>();
-		public bool playAutomatically = true;
 
 		// The default clip; setting it adds its state if missing.
 		public AnimationClip clip

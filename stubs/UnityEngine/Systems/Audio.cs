@@ -22,7 +22,6 @@ namespace UnityEngine
 		public float pitch = 1f;
 		public bool loop;
 		public bool mute;
-		public bool playOnAwake = true;
 		bool m_Playing, m_Paused;
 		float m_StartTime, m_PausedAt, m_OneShotEnd = -1f;
 

@@ -40,20 +40,5 @@ namespace UnityEngine
 
 		// The controls drawn in the last OnGUI pass (GUI coordinates, y down, after GUI.matrix).
 		public static List<GuiControl> GuiControls = new List<GuiControl>();
-
-		// What the engine does when a sound, animation or particle component awakes (its object active, after a
-		// scene load's building): playOnAwake / playAutomatically. For CORE to call where it sends Awake.
-		internal static void AwakeSystems(Component c)
-		{
-			AudioSource source = c as AudioSource;
-			if (source != null && source.enabled && source.playOnAwake && source.clip != null)
-				source.Play();
-			Animation animation = c as Animation;
-			if (animation != null && animation.enabled && animation.playAutomatically && animation.clip != null)
-				animation.Play();
-			ParticleSystem particles = c as ParticleSystem;
-			if (particles != null && particles.playOnAwake)
-				particles.Play(false);
-		}
 	}
 }

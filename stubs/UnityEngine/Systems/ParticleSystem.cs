@@ -6,7 +6,6 @@ namespace UnityEngine
 		public float duration = 5f;
 		public float startLifetime = 5f;
 		public bool loop = true;
-		public bool playOnAwake = true;
 		bool m_Playing;
 		float m_StartTime;
 
