@@ -91,7 +91,6 @@ namespace UnityEngine
 			for (Transform t = this; t is not null; t = t.m_Parent) if (ReferenceEquals(t, parent)) return true;
 			return false;
 		}
-		public void DetachChildren() { foreach (Transform c in m_Children.ToArray()) c.parent = null; }
 
 		// A path of child names separated by '/'; inactive children are found too.
 		public Transform Find(string name)
@@ -134,12 +133,6 @@ namespace UnityEngine
 			Quaternion q = Quaternion.Euler(eulerAngles);
 			if (relativeTo == Space.Self) m_LocalRotation = m_LocalRotation * q;
 			else rotation = q * rotation;
-		}
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
 		}
 		// Obsolete 4.x form: the axis is local and the angle in radians.
 		public void RotateAroundLocal(Vector3 axis, float angle)

@@ -149,8 +149,6 @@ namespace UnityEngine
 			m_States.Add(new AnimationState(this, clip, newName));
 		}
 
-		public int GetClipCount() { return m_States.Count; }
-
 		public bool Play() { return Play(PlayMode.StopSameLayer); }
 
 		public bool Play(PlayMode mode)
@@ -229,7 +227,5 @@ namespace UnityEngine
 			if (s != null)
 				StopState(s);
 		}
-
-		public void Sample() { }
 	}
 }

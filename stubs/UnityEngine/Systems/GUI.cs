@@ -199,7 +199,6 @@ namespace UnityEngine
 
 		public static void SetNextControlName(string name) { s_NextControlName = name ?? ""; }
 		public static string GetNameOfFocusedControl() { return s_Focused; }
-		public static void FocusControl(string name) { s_Focused = name ?? ""; }
 	}
 
 	public static class GUIUtility
@@ -208,12 +207,6 @@ namespace UnityEngine
 		{
 			Vector3 pivot = new Vector3(pivotPoint.x, pivotPoint.y, 0f);
 			GUI.matrix = Matrix4x4.TRS(pivot, Quaternion.Euler(0f, 0f, angle), Vector3.one) * Matrix4x4.TRS(-pivot, Quaternion.identity, Vector3.one) * GUI.matrix;
-		}
-
-		public static void ScaleAroundPivot(Vector2 scale, Vector2 pivotPoint)
-		{
-			Vector3 pivot = new Vector3(pivotPoint.x, pivotPoint.y, 0f);
-			GUI.matrix = Matrix4x4.TRS(pivot, Quaternion.identity, new Vector3(scale.x, scale.y, 1f)) * Matrix4x4.TRS(-pivot, Quaternion.identity, Vector3.one) * GUI.matrix;
 		}
 	}
 }

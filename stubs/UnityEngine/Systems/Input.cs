@@ -174,7 +174,6 @@ namespace UnityEngine
 			return button == 0 && s_TouchActive && s_Touch.phase == TouchPhase.Ended;
 		}
 
-		public static bool GetKey(KeyCode key) { return s_KeysHeld.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_KeysDown.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return s_KeysUp.Contains(key); }
 	}

@@ -236,7 +236,6 @@ namespace UnityEngine
 	{
 		Vector3 m_Velocity;
 		Vector3 m_Accel;
-		bool m_Sleeping;
 		public Vector3 angularVelocity;
 		public float mass = 1f;
 		public float drag;
@@ -250,7 +249,7 @@ namespace UnityEngine
 		public Vector3 velocity
 		{
 			get { return m_Velocity; }
-			set { m_Velocity = value; m_Sleeping = false; }
+			set { m_Velocity = value; }
 		}
 
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
@@ -262,7 +261,6 @@ namespace UnityEngine
 		{
 			if (isKinematic)
 				return;
-			m_Sleeping = false;
 			float m = mass > 0f ? mass : 1f;
 			switch (mode)
 			{
@@ -273,25 +271,15 @@ namespace UnityEngine
 			}
 		}
 
-		public void MovePosition(Vector3 position) { transform.position = position; }
-
-		public void WakeUp() { m_Sleeping = false; }
-
-		public void Sleep()
-		{
-			m_Sleeping = true;
-			m_Velocity = Vector3.zero;
-			angularVelocity = Vector3.zero;
-		}
-
-		public bool IsSleeping() { return m_Sleeping; }
+		// Bodies here never sleep.
+		public void WakeUp() { }
 
 		// One fixed step: gravity, forces, drag, the frozen axes, then the move.
 		internal void Integrate(float dt)
 		{
 			Vector3 accel = m_Accel;
 			m_Accel = Vector3.zero;
-			if (isKinematic || m_Sleeping)
+			if (isKinematic)
 				return;
 			Vector3 v = m_Velocity;
 			if (useGravity)

@@ -129,15 +129,6 @@ namespace UnityEngine
 			m_Pixels[y * m_Width + x] = color;
 		}
 
-		public Color GetPixel(int x, int y)
-		{
-			if (m_Pixels == null || m_Width == 0 || m_Height == 0)
-				return new Color(0f, 0f, 0f, 0f);
-			x = Mathf.Clamp(x, 0, m_Width - 1);
-			y = Mathf.Clamp(y, 0, m_Height - 1);
-			return m_Pixels[y * m_Width + x];
-		}
-
 		public void Apply() { }
 	}
 
@@ -150,19 +141,6 @@ namespace UnityEngine
 		public Vector3[] vertices = new Vector3[0];
 		public Bounds bounds;
 		internal Object m_Owner;
-
-		public void RecalculateBounds()
-		{
-			if (vertices.Length == 0)
-			{
-				bounds = new Bounds();
-				return;
-			}
-			Bounds b = new Bounds(vertices[0], Vector3.zero);
-			foreach (Vector3 v in vertices)
-				b.Encapsulate(v);
-			bounds = b;
-		}
 	}
 
 	public class MeshFilter : Component
