@@ -460,12 +460,7 @@ public class StartOfGameUI : MonoBehaviour
 	//--------------------------------------------------------------------
 	void AddTrainsTouched(int idx, GameObject go)
 	{
-		m_BuyPopupGO = (GameObject)Instantiate(m_PopupBuyTrainsPrefab);
-		PopupBuyTrains popup = m_BuyPopupGO.GetComponent<PopupBuyTrains>();
-		popup.m_TrainPrefab = m_SelectedTrain.m_TrainPrefab;
-		popup.m_YesDelegate.m_OnTouchedGUIDelegate = BuyTrainsYesTouched;
-		popup.m_NoDelegate.m_OnTouchedGUIDelegate = CloseBuyPopup;
-		BlockTouches(true);
+		((PopupBuyTrains)OpenBuyPopup(m_PopupBuyTrainsPrefab, BuyTrainsYesTouched)).m_TrainPrefab = m_SelectedTrain.m_TrainPrefab;
 	}
 
 	void BuyTrainsYesTouched(int idx, GameObject go)
@@ -479,12 +474,7 @@ public class StartOfGameUI : MonoBehaviour
 
 	void AddWorkersTouched(int idx, GameObject go)
 	{
-		m_BuyPopupGO = (GameObject)Instantiate(m_PopupHireWorkersPrefab);
-		PopupHireWorkers popup = m_BuyPopupGO.GetComponent<PopupHireWorkers>();
-		popup.m_WorkerPrefab = m_SelectedWorker.m_WorkerPrefab;
-		popup.m_YesDelegate.m_OnTouchedGUIDelegate = HireWorkersYesTouched;
-		popup.m_NoDelegate.m_OnTouchedGUIDelegate = CloseBuyPopup;
-		BlockTouches(true);
+		((PopupHireWorkers)OpenBuyPopup(m_PopupHireWorkersPrefab, HireWorkersYesTouched)).m_WorkerPrefab = m_SelectedWorker.m_WorkerPrefab;
 	}
 
 	void HireWorkersYesTouched(int idx, GameObject go)
@@ -494,6 +484,17 @@ public class StartOfGameUI : MonoBehaviour
 		m_CoinCountUI.Spend(popup.GetChosenCoinsCount());
 		GameApplication.AddPurchasedWorkerPack(popup.GetChoiceAsString(), popup.GetChosenCoinsCount(), "CarousselScreen");
 		CloseBuyPopup(idx, go);
+	}
+
+	// The pack popup over the chooser; its owner sets the prefab right after, before the popup's Start.
+	PopupBuyResources OpenBuyPopup(GameObject prefab, GUIDelegate.OnTouchedGUIDelegate yesTouched)
+	{
+		m_BuyPopupGO = (GameObject)Instantiate(prefab);
+		PopupBuyResources popup = m_BuyPopupGO.GetComponent<PopupBuyResources>();
+		popup.m_YesDelegate.m_OnTouchedGUIDelegate = yesTouched;
+		popup.m_NoDelegate.m_OnTouchedGUIDelegate = CloseBuyPopup;
+		BlockTouches(true);
+		return popup;
 	}
 
 	void CloseBuyPopup(int idx, GameObject go)

@@ -155,15 +155,20 @@ public class LevelEndTests
 		Assert.Equal(1, PlayerPrefs.GetInt("FINISHED_WORLD1", 0));
 	}
 
-	[Fact]
-	public void YesRewindsTheLastTrackAndAnUnpaidPackLeavesTheCount()
+	static Track LayTwoPieces(PlayHost host)
 	{
-		PlayHost host = Level01();
 		host.Swipe("up");
 		host.Wait(1.5f);
 		host.Swipe("up");
 		host.Wait(0.5f);
-		Track track = Find<Track>();
+		return Find<Track>();
+	}
+
+	[Fact]
+	public void YesRewindsTheLastTrackAndAnUnpaidPackLeavesTheCount()
+	{
+		PlayHost host = Level01();
+		Track track = LayTwoPieces(host);
 		int pieces = track.GetCount();
 		host.Tap("RewindIcon");
 		Assert.Equal("10", Text("RewindsLeft"));
@@ -185,11 +190,7 @@ public class LevelEndTests
 	public void WithNoRewindLeftYesStaysOffUntilAPaidPack()
 	{
 		PlayHost host = Level01(() => GameApplication.RewindCount = 0);
-		host.Swipe("up");
-		host.Wait(1.5f);
-		host.Swipe("up");
-		host.Wait(0.5f);
-		Track track = Find<Track>();
+		Track track = LayTwoPieces(host);
 		int pieces = track.GetCount();
 		host.Tap("RewindIcon");
 		Assert.Contains("No rewind left: tap + to get more.", host.Look());
