@@ -196,7 +196,8 @@ public static partial class Scenes
 		GUIText level = Text("CurrentLevel", "", 0.5f, 0.03f, t);
 		level.gameObject.AddComponent<ggDisplayCurrentLevel>();
 		level.gameObject.AddComponent<DisableGUITextWhenNotInDebugMode>();
-		Make("Framerate", t).AddComponent<ggDisplayFramerate>();
+		if (GameApplication.IsGameInDebugMode())
+			Make("Framerate", t).AddComponent<ggDisplayFramerate>();
 		Button("TreasureIcon", 0.35f, 0.95f, 32, 32, t).gameObject.AddComponent<TreasureIcon>();
 
 		PassengerCollectedInGameUI passengers = Make("PassengerUI", t).AddComponent<PassengerCollectedInGameUI>();
@@ -303,17 +304,19 @@ public static partial class Scenes
 
 		GameObject[] rows = new GameObject[3];
 		GUITexture[] pics = new GUITexture[3];
-		GUIText[] texts = new GUIText[3];
+		GUIText[] marks = new GUIText[3];
 		string[] medals = { "Gold", "Silver", "Bronze" };
 		for (int i = 0; i < 3; i++)
 		{
 			rows[i] = Make("Leader" + medals[i], t);
 			pics[i] = Button("Leader" + medals[i] + "Pic", 0.1f, 0.7f - 0.1f * i, 40, 40, rows[i].transform);
-			texts[i] = Text("Leader" + medals[i] + "Score", "", 0.15f, 0.71f - 0.1f * i, rows[i].transform);
+			// The first text is the score that UpdateGold/Silver/Bronze write; the second marks the player's row.
+			Text("Leader" + medals[i] + "Score", "", 0.15f, 0.71f - 0.1f * i, rows[i].transform);
+			marks[i] = Text("Leader" + medals[i] + "Player", "<", 0.22f, 0.71f - 0.1f * i, rows[i].transform);
 		}
-		ui.m_UIsGold = rows[0]; ui.m_ScorePicGold = pics[0]; ui.m_ScoreGuiTextGold = texts[0];
-		ui.m_UIsSilver = rows[1]; ui.m_ScorePicSilver = pics[1]; ui.m_ScoreGuiTextSilver = texts[1];
-		ui.m_UIsBronze = rows[2]; ui.m_ScorePicBronze = pics[2]; ui.m_ScoreGuiTextBronze = texts[2];
+		ui.m_UIsGold = rows[0]; ui.m_ScorePicGold = pics[0]; ui.m_ScoreGuiTextGold = marks[0];
+		ui.m_UIsSilver = rows[1]; ui.m_ScorePicSilver = pics[1]; ui.m_ScoreGuiTextSilver = marks[1];
+		ui.m_UIsBronze = rows[2]; ui.m_ScorePicBronze = pics[2]; ui.m_ScoreGuiTextBronze = marks[2];
 
 		ui.m_ContinueGuiDelegate = Touchable("Continue", 0.3f, 0.15f, 128, 48, t);
 		ui.m_RestartGuiDelegate = Touchable("Restart", 0.5f, 0.15f, 128, 48, t);

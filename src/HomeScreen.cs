@@ -24,10 +24,19 @@ public class HomeScreen : MonoBehaviour
 	private GameObject		m_Credits;
 	private float			m_IgnoreInputUntil;
 
+	// The game session is counted once a start, not each time the home screen shows again.
+	private static bool		s_GameSessionAdded;
+
 	void Start()
 	{
 		ApplyMusic();
 		ApplySoundFX();
+
+		if (!s_GameSessionAdded)
+		{
+			s_GameSessionAdded = true;
+			GameApplication.AddGlobalGameSession();
+		}
 
 		// A player who was connected last time is logged back in.
 		if (GameApplication.GetConnectedToFacebook() && !FB.IsLoggedIn)

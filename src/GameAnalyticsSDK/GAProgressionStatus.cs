@@ -6,12 +6,12 @@ namespace GameAnalyticsSDK
 		/// </summary>
 		public enum GAProgressionStatus
 		{
+		Undefined = 0,
+
 		/// <summary>
 		/// GameAnalytics interprets this value to mean that a player is beginning a progession to a Progression01 world, and an optional Progression02 map, and Progression03 string.  
 		/// An example might mean the player (or AI) has just begun to play on a map (specified by the player) that is a point to point race (specified by Progression02), and his time will be tracked.
 		/// </summary>
-		Undefined = 0,
-
 		Start = 1,
 
 		/// <summary>

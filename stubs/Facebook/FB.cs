@@ -1,4 +1,7 @@
-// Stand-in for the Facebook SDK for the engine (FB, FBResult): never logged in; a feed post reports a cancel.
+// Stand-in for the Facebook SDK for the engine (FB, FBResult): a plain local sign-in, as the Play Games stand-in is.
+// Login logs in (with an access token made for that login) until Logout; Feed, while logged in, posts and answers
+// with an id made for that post, else with an error. Nothing reaches Facebook.
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -20,20 +23,24 @@ public class FBResult
 
 public static class FB
 {
-	public static bool IsLoggedIn { get { return false; } }
-	public static string AccessToken { get { return ""; } }
+	static string s_AccessToken = "";
 
-	// Login is refused: the callback reports an error and IsLoggedIn stays false.
+	public static bool IsLoggedIn { get { return s_AccessToken != ""; } }
+	public static string AccessToken { get { return s_AccessToken; } }
+
 	public static void Login(string scope = "", FacebookDelegate callback = null)
 	{
-		Debug.Log("FB.Login refused: no Facebook here");
+		s_AccessToken = Guid.NewGuid().ToString("N");
+		Debug.Log("FB.Login: logged in (" + scope + ")");
 		if (callback != null)
-			callback(new FBResult("", "Login refused: no Facebook here"));
+			callback(new FBResult("{\"access_token\":\"" + s_AccessToken + "\"}", null));
 	}
 
-	public static void Logout() { }
+	public static void Logout()
+	{
+		s_AccessToken = "";
+	}
 
-	// The dialog "was closed" at once: the callback gets the cancel reply.
 	public static void Feed(
 		string toId = "",
 		string link = "",
@@ -48,8 +55,11 @@ public static class FB
 		Dictionary<string, string[]> properties = null,
 		FacebookDelegate callback = null)
 	{
-		Debug.Log("FB.Feed: " + link + " canceled");
+		FBResult result = IsLoggedIn
+			? new FBResult("{\"id\":\"" + Guid.NewGuid().ToString("N") + "\"}", null)
+			: new FBResult("", "Feed: not logged in");
+		Debug.Log("FB.Feed: " + link + " " + (result.Error ?? result.Text));
 		if (callback != null)
-			callback(new FBResult("{\"canceled\":true}", null));
+			callback(result);
 	}
 }

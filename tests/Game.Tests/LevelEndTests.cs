@@ -113,6 +113,23 @@ public class LevelEndTests
 	}
 
 	[Fact]
+	public void LoggedInToFacebookASharePaysItsBonusOnce()
+	{
+		PlayHost host = Level01(() => FB.Login());
+		GameLogic gl = Find<GameLogic>();
+		gl.CollectPassenger(1, Find<Passenger>());
+		gl.ReachedEndLevelStation();
+		host.Wait(8);
+		Assert.Equal("+50", Text("ShareBonusText"));
+		int coins = GameApplication.CoinScore;
+		host.Tap("Share");
+		Assert.Equal(coins + 50, GameApplication.CoinScore);
+		Assert.Null(Text("ShareBonusText"));
+		Assert.False(host.Tap("Share"));
+		Assert.Equal(coins + 50, GameApplication.CoinScore);
+	}
+
+	[Fact]
 	public void ACrashOffersNoContinueWithoutAnEarlierStarAndRestartsTheLevel()
 	{
 		PlayHost host = Level01();

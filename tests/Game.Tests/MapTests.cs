@@ -78,6 +78,40 @@ public class MapTests
 	}
 
 	[Fact]
+	public void LoggedInToFacebookAFriendsScoreOnTheServerReachesTheLevelPanel()
+	{
+		Scenes.StartBackend();
+		try
+		{
+			PlayHost host = Begin(Scenes.Map, () =>
+			{
+				Stars("Level01", 2);
+				PlayerPrefs.SetInt("Level01_COIN", 25);
+				// A friend's coin score on the level, pushed from the friend's device; its picture already cached.
+				var login = BirdCage.BirdCageService.User.RapidLogin("friend-device", "100000000000003");
+				login.Execute();
+				PlayHost.Frame();
+				BirdCage.BirdCageCredentials.UserID = login.Response.User.UserID;
+				BirdCage.BirdCageCredentials.Token = login.Response.User.UserGameSessionToken;
+				BirdCage.BirdCageService.Score.PushScore(28, "Level01_COIN", null).Execute();
+				PlayHost.Frame();
+				BirdCage.BirdCageCredentials.UserID = BirdCage.BirdCageCredentials.Token = null;
+				GameApplication.AddFacebookPic("100000000000003", new Texture2D(1, 1));
+				FB.Login();
+			});
+			host.Tap("Level01");
+			host.Wait(0.1f);
+			PreLevelUI panel = (PreLevelUI)Object.FindObjectOfType(typeof(PreLevelUI));
+			Assert.Equal(new[] { "30", "28", "25" }, new[] { panel.m_GoldText.text, panel.m_SilverText.text, panel.m_BronzeText.text });
+		}
+		finally
+		{
+			BirdCageServer.Server.Stop();
+			BirdCage.BirdCageService.BirdCageURL = null;
+		}
+	}
+
+	[Fact]
 	public void TheCapitalStaysLockedWhenTheStoreIsNotPaid()
 	{
 		PlayHost host = Begin(Scenes.Map, () => { Stars("Level01", 2); Stars("Level02", 1); });

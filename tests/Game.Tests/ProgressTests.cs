@@ -110,7 +110,7 @@ public class ProgressTests
 	}
 
 	[Fact]
-	public void ResultsGoToGameAnalyticsAndGameSparksHearsOfNoFacebookLogin()
+	public void ResultsGoToGameAnalyticsAndGameSparksHearsOfTheFacebookLogin()
 	{
 		BeginRules("LevelZ");
 		GameApplication.SetGameStateOnCurrentLevel(GameApplication.GameState.Won, "Won", 120);
@@ -122,7 +122,7 @@ public class ProgressTests
 		GameApplication.LoadNextLevel();
 		Assert.Single(GameAnalyticsSDK.GameAnalytics.Events, "Progression:Complete:finished_world1");
 
-		// Facebook refuses the login, so GameSparks is never asked; asked anyway, it answers with an error.
+		// A Facebook login from the settings is handed to GameSparks, whose stand-in answers with an error.
 		TextWriter console = Console.Out;
 		StringWriter log = new StringWriter();
 		try
@@ -133,10 +133,12 @@ public class ProgressTests
 			host.Wait(1);
 			host.Tap("Settings");
 			host.Tap("Facebook");
-			Assert.Contains("Facebook: connect", host.Look());
-			Assert.DoesNotContain("GameSparks", log.ToString());
-			GamesparksManager.Init();
+			Assert.Contains("Facebook: disconnect", host.Look());
 			Assert.Contains("Something wrong when connecting GameSparks to FB", log.ToString());
+			Assert.True(GameApplication.GetConnectedToFacebook());
+			host.Tap("Facebook");
+			Assert.Contains("Facebook: connect", host.Look());
+			Assert.False(GameApplication.GetConnectedToFacebook());
 		}
 		finally
 		{

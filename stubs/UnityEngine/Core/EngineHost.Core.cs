@@ -592,6 +592,7 @@ namespace UnityEngine
 			Physics.ResetState();
 			Random.seed = 0;
 			Prime31.PlayGameServices.ResetState();
+			FB.Logout();
 			Prime31.IAP.TestPaidProducts.Clear();
 			Prime31.IAP.TestRestorableProducts.Clear();
 			GameAnalyticsSDK.GameAnalytics.Events.Clear();
