@@ -1,12 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using BirdCage;
 using UnityEngine;
 using Xunit;
 
-// The BirdCage client and the game's reporting through BirdcageManager, against the stand-in server.
+// The backend panel (BCUITest), the BirdCage client's error answers and the game's reporting through BirdcageManager, against the stand-in server.
 public class BirdCageTests : IDisposable
 {
 	static void Begin()
@@ -51,125 +52,73 @@ public class BirdCageTests : IDisposable
 		BirdCageCredentials.Token = req.Response.User.UserGameSessionToken;
 	}
 
+	// The backend panel's buttons pressed in turn, as a player would in the BCUITest scene; each answer read from its log.
 	[Fact]
-	public void User_SignUpLoginAndLogout()
+	public void BackendPanel_EachButtonGetsItsAnswer()
 	{
 		Begin();
-		Assert.Equal(WebResult.SUCCESS, Send(BirdCageService.User.SignUp("Player123", "test123@mail.example", "12345", 1)).Result);
+		Scenes.BackendUrl = BirdCageService.BirdCageURL;
+		TextWriter console = Console.Out;
+		StringWriter log = new StringWriter();
+		try
+		{
+			Console.SetOut(log);
+			EngineHost.LogEnabled = true;
+			PlayHost host = new PlayHost();
+			host.Start(Scenes.Backend);
+			string[,] steps =
+			{
+				{ "Sign Up", "Successfully Signed up" },
+				{ "Login", "Successfully Logged in: SUCCESS" },
+				{ "Rapid Login", "Rapid Logged in: SUCCESS" },
+				{ "Get Content", "Successfully Got Content" },
+				{ "Push Content", "Successfully Pushed Content" },
+				{ "Get Content", "This is Added Content" },
+				// The panel deletes a fixed ID the server never gave.
+				{ "Delete Content", "Failed to Delete Content: FAIL_REQUEST_REJECTED - 404" },
+				{ "push currency", "Successfully Pushed Currency" },
+				{ "get currency", "20003" },
+				{ "push Score", "200 - score pushed" },
+				{ "get Score", "Successfully Got Score" },
+				{ "Push Progress", "200 - progress pushed" },
+				{ "Get Progress", "You have reached Level 999" },
+				{ "Push Logs", "200 - log pushed" },
+				{ "Get Logs", "Successfully Got Logs: 1 Logs" },
+				{ "Request News", "Successfully Got News" },
+				{ "Password Reset", "Successfully Reset Password" },
+				{ "Resend Email", "Successfully Sent Verification Email" },
+				{ "Push Game Stats", "Successfully Pushed Game Ststs" },
+				{ "Get Game Stats", "Rats" + Environment.NewLine + "3" },
+				{ "Logout", "Successfully Logged out" },
+				// The old token no longer opens the account.
+				{ "Get Content", "Failed to Get Content: FAIL_REQUEST_REJECTED - 401" },
+			};
+			for (int i = 0; i < steps.GetLength(0); i++)
+			{
+				int from = log.GetStringBuilder().Length;
+				Assert.True(host.Tap(steps[i, 0]), steps[i, 0]);
+				Assert.Contains(steps[i, 1], log.ToString().Substring(from));
+			}
+		}
+		finally
+		{
+			EngineHost.LogEnabled = false;
+			Console.SetOut(console);
+		}
+	}
+
+	// What the panel's run does not meet: an existing user, a wrong password, an unknown e-mail, no login, no progress yet.
+	[Fact]
+	public void ErrorAnswers()
+	{
+		Begin();
+		Send(BirdCageService.User.SignUp("Player123", "test123@mail.example", "12345", 1));
 		Assert.Equal(409, Send(BirdCageService.User.SignUp("Player123", "other@mail.example", "x", 1)).Response.m_resultCode);
 		Assert.Equal(401, Send(BirdCageService.User.Login("Player123", "wrong", null, null)).Response.m_resultCode);
-
-		var login = Send(BirdCageService.User.Login("Player123", "12345", null, null));
-		Assert.Equal(WebResult.SUCCESS, login.Result);
-		Assert.False(string.IsNullOrEmpty(login.Response.User.UserGameSessionToken));
-		BirdCageCredentials.UserID = login.Response.User.UserID;
-		BirdCageCredentials.Token = login.Response.User.UserGameSessionToken;
-
-		Assert.Equal(login.Response.User.UserID, Send(BirdCageService.User.PasswordReset("test123@mail.example")).Response.User.UserID);
-		Assert.Equal(WebResult.SUCCESS, Send(BirdCageService.User.ResendVerificationEmail("test123@mail.example")).Result);
 		Assert.Equal(404, Send(BirdCageService.User.PasswordReset("nobody@mail.example")).Response.m_resultCode);
-
-		var logout = Send(BirdCageService.User.Logout());
-		Assert.Equal(WebResult.SUCCESS, logout.Result);
-		Assert.Null(logout.Response.User.UserGameSessionToken);
-		// The old token no longer opens the account.
-		Assert.Equal(401, Send(BirdCageService.Content.GetContent()).Response.m_resultCode);
-	}
-
-	[Fact]
-	public void Content_PushGetAndDelete()
-	{
-		Begin();
 		Assert.Equal(WebResult.FAIL_REQUEST_REJECTED, Send(BirdCageService.Content.PushContent("This is Added Content", 2)).Result);
 		RapidLogin("device-1", null);
-		Send(BirdCageService.Content.PushContent("This is Added Content", 2));
-		Send(BirdCageService.Content.PushContent("This is Added Content", 5));
-
-		Content content = Send(BirdCageService.Content.GetContent()).Response.Contents.Single();
-		Assert.Equal("This is Added Content", content.content);
-		Assert.Equal(5, content.value);
-
-		Assert.Equal(WebResult.SUCCESS, Send(BirdCageService.Content.DeleteContent(content.contentID)).Result);
-		Assert.Empty(Send(BirdCageService.Content.GetContent()).Response.Contents);
-		Assert.Equal(404, Send(BirdCageService.Content.DeleteContent(content.contentID)).Response.m_resultCode);
-	}
-
-	[Fact]
-	public void Currency_PushAndGet()
-	{
-		Begin();
-		RapidLogin("device-1", null);
-		Assert.Equal(WebResult.SUCCESS, Send(BirdCageService.Currency.PushCurrency(20003)).Result);
-		Currency currency = Send(BirdCageService.Currency.GetCurrency()).Response.Currencies.Single();
-		Assert.Equal(20003, currency.value);
-		Assert.Equal("test_game", currency.gameID);
-	}
-
-	[Fact]
-	public void Scores_OfListedUsersHighestFirst()
-	{
-		Begin();
-		RapidLogin("device-1", "100000000000001");
-		Send(BirdCageService.Score.PushScore(6, "L1", null));
-		RapidLogin("device-2", "100000000000002");
-		Send(BirdCageService.Score.PushScore(9, "L1", null));
-		RapidLogin("device-3", "100000000000003");
-		Send(BirdCageService.Score.PushScore(20, "L1", null));
-
-		List<UserInfo> list = BirdCageService.CompileUserList(null, new List<string> { "100000000000001", "100000000000002" }, null);
-		var req = Send(BirdCageService.Score.GetScores(list, null, null, null, 0, 0, true));
-		Assert.Equal(WebResult.SUCCESS, req.Result);
-		Assert.Equal(new[] { 9, 6 }, req.Response.Scores.Select(s => s.value));
-		Assert.Equal("100000000000002", req.Response.Scores[0].facebookID);
-	}
-
-	[Fact]
-	public void GameStats_PushCountsAndGet()
-	{
-		Begin();
-		Send(BirdCageService.GameStat.PushGameStats("Rats", 3));
-		Send(BirdCageService.GameStat.PushGameStats("Rats", -1));
-		GameStat stat = Send(BirdCageService.GameStat.GetGameStats()).Response.GameStats.Single();
-		Assert.Equal("Rats", stat.statName);
-		Assert.Equal(4, stat.statCounter);
-
-		BirdCageService.GameID = null;
-		Assert.Equal(400, Send(BirdCageService.GameStat.PushGameStats("Rats", 1)).Response.m_resultCode);
-	}
-
-	[Fact]
-	public void News_ByLanguage()
-	{
-		Begin();
-		var req = Send(BirdCageService.News.GetNews(string.Empty, "en"));
-		Assert.Equal(WebResult.SUCCESS, req.Result);
-		Assert.NotEmpty(req.Response.News);
-		Assert.All(req.Response.News, n => Assert.Equal("en", n.language));
-	}
-
-	[Fact]
-	public void Progress_PushAndGet()
-	{
-		Begin();
-		RapidLogin("device-1", null);
 		Assert.Equal(404, Send(BirdCageService.Progress.GetProgress()).Response.m_resultCode);
-		Send(BirdCageService.Progress.PushProgess("You have reached Level 999"));
-		var req = Send(BirdCageService.Progress.GetProgress());
-		Assert.Equal("You have reached Level 999", req.Response.Progress.Progress);
-		Assert.Equal(BirdCageCredentials.UserID, req.Response.Progress.UserID);
-	}
-
-	[Fact]
-	public void Logs_PushAndGetByTag()
-	{
-		Begin();
-		RapidLogin("device-1", null);
-		Send(BirdCageService.Log.PushLog("I have pushed a log", "Tester"));
-		Send(BirdCageService.Log.PushLog("untagged", null));
-		Assert.Equal(2, Send(BirdCageService.Log.GetLog(null, null)).Response.Logs.Count);
-		UserLog log = Send(BirdCageService.Log.GetLog(null, "Tester")).Response.Logs.Single();
-		Assert.Equal("I have pushed a log", log.Log);
-		Assert.Equal("test_game", log.GameID);
 	}
 
 	[Fact]

@@ -67,6 +67,7 @@ public class LevelEndTests
 		Assert.True(GameApplication.HasTreasureBeenCollected("Level01"));
 		Assert.Equal(expected, GameApplication.GetBestScoreOnLevel("Level01"));
 		Assert.Equal(expected.ToString(), Text("LeaderGoldScore"));
+		Assert.Equal("30", Text("LeaderSilverScore"));
 		Assert.Equal(3, GameApplication.GetStarCountOnLevel("Level01"));
 		Assert.Equal(3, GameApplication.StarCount); // the earlier star is not counted twice
 		Assert.Null(host.FindOnScreen("Share")); // never logged in to Facebook
