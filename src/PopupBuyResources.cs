@@ -2,10 +2,11 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Chooser of a resource pack paid in coins (PopupBuyTrains, PopupHireWorkers): one row per pack,
-/// showing how many resources for how many coins. Rows the wallet cannot pay stay inert and Yes
-/// stays greyed out until a row is picked. The owner sets the prefab and the Yes/No delegates right
-/// after Instantiate, and on Yes reads the choice and spends the coins.
+/// Chooser of a resource pack: one row per pack, and Yes stays greyed out until a row is picked.
+/// Packs paid in coins (PopupBuyTrains, PopupHireWorkers) show how many resources for how many
+/// coins, and rows the wallet cannot pay stay inert; PopupBuyRewinds' packs are bought in the store.
+/// The owner sets the prefab and the Yes/No delegates right after Instantiate, and on Yes reads the
+/// choice.
 /// </summary>
 public abstract class PopupBuyResources : PopupYesOrNo
 {
@@ -13,12 +14,16 @@ public abstract class PopupBuyResources : PopupYesOrNo
 	public List<PopupPurchaseCoinsOption>	m_PurchaseOptions;
 
 	private Texture							m_YesTexture;
-	private int								m_ChosenPack = -1;
+	protected int							m_ChosenPack = -1;
 
 	protected abstract int GetPackCount();
 	protected abstract int GetPackResources(int pack);
 	protected abstract int GetPackCoins(int pack);
-	protected abstract string GetTypeAsString();
+
+	/// <summary>
+	/// The pack's name in the purchase records, e.g. "Vacuum_3" for a coin pack.
+	/// </summary>
+	public abstract string GetChoiceAsString();
 
 	void Start()
 	{
@@ -30,20 +35,24 @@ public abstract class PopupBuyResources : PopupYesOrNo
 
 		for (int i = 0; i < m_PurchaseOptions.Count; i++)
 		{
-			PopupPurchaseCoinsOption row = m_PurchaseOptions[i];
 			if (i >= GetPackCount())
 			{
-				row.gameObject.SetActive(false);
+				m_PurchaseOptions[i].gameObject.SetActive(false);
 				continue;
 			}
-			row.m_CoinQtyText.text = GetPackResources(i).ToString();
-			row.m_RealCostText.text = GetPackCoins(i).ToString();
-			row.m_Delegate.m_OnTouchedGUIDelegate = PackTouched;
-			row.m_Delegate.m_CanUpdate = GetPackCoins(i) <= GameApplication.CoinScore;
+			InitRow(m_PurchaseOptions[i], i);
 		}
 	}
 
-	void PackTouched(int idx, GameObject go)
+	protected virtual void InitRow(PopupPurchaseCoinsOption row, int pack)
+	{
+		row.m_CoinQtyText.text = GetPackResources(pack).ToString();
+		row.m_RealCostText.text = GetPackCoins(pack).ToString();
+		row.m_Delegate.m_OnTouchedGUIDelegate = PackTouched;
+		row.m_Delegate.m_CanUpdate = GetPackCoins(pack) <= GameApplication.CoinScore;
+	}
+
+	protected void PackTouched(int idx, GameObject go)
 	{
 		for (int i = 0; i < m_PurchaseOptions.Count; i++)
 		{
@@ -65,14 +74,6 @@ public abstract class PopupBuyResources : PopupYesOrNo
 	public int GetChosenCoinsCount()
 	{
 		return GetPackCoins(m_ChosenPack);
-	}
-
-	/// <summary>
-	/// The pack's name in the purchase records, e.g. "Vacuum_3".
-	/// </summary>
-	public string GetChoiceAsString()
-	{
-		return GetTypeAsString() + "_" + GetChosenResourcesCount();
 	}
 
 	void Update()

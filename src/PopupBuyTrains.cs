@@ -20,8 +20,8 @@ public class PopupBuyTrains : PopupBuyResources
 		return m_TrainPrefab.m_ResourcePurchaseOption[pack].m_HowManyCoins;
 	}
 
-	protected override string GetTypeAsString()
+	public override string GetChoiceAsString()
 	{
-		return m_TrainPrefab.GetTypeAsString();
+		return m_TrainPrefab.GetTypeAsString() + "_" + GetChosenResourcesCount();
 	}
 }

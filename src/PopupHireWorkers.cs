@@ -20,8 +20,8 @@ public class PopupHireWorkers : PopupBuyResources
 		return m_WorkerPrefab.m_ResourcePurchaseOption[pack].m_HowManyCoins;
 	}
 
-	protected override string GetTypeAsString()
+	public override string GetChoiceAsString()
 	{
-		return m_WorkerPrefab.GetTypeAsString();
+		return m_WorkerPrefab.GetTypeAsString() + "_" + GetChosenResourcesCount();
 	}
 }

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// GameObject helpers. The hierarchy walks go through the transforms, so inactive children are
-/// included.
+/// GameObject helpers. The collider and layer walks go through the transforms, so inactive
+/// children are included; the renderer helpers are ggGameObject's, which skip them.
 /// </summary>
 public static class ggUtils
 {
@@ -34,14 +34,7 @@ public static class ggUtils
 
 	public static void EnableRenderers(GameObject go, bool b)
 	{
-		foreach (Renderer r in go.GetComponents<Renderer>())
-		{
-			r.enabled = b;
-		}
-		foreach (Transform child in go.transform)
-		{
-			EnableRenderers(child.gameObject, b);
-		}
+		ggGameObject.ShowRecursively(go, b);
 	}
 
 	public static void EnableColliders(GameObject go, bool b)
@@ -77,18 +70,8 @@ public static class ggUtils
 		}
 	}
 
-	/// <summary>
-	/// Gives every renderer of the hierarchy the material.
-	/// </summary>
 	public static void SetMaterialRenderers(GameObject go, Material mat)
 	{
-		foreach (Renderer r in go.GetComponents<Renderer>())
-		{
-			r.material = mat;
-		}
-		foreach (Transform child in go.transform)
-		{
-			SetMaterialRenderers(child.gameObject, mat);
-		}
+		ggGameObject.OverrideMaterial(go, mat);
 	}
 }

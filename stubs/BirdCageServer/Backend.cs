@@ -11,7 +11,6 @@ namespace BirdCageServer
 		class User
 		{
 			public string Id, Name, Email, Password, DeviceId, FbId, Token;
-			public int Newsletter, VerificationMails, PasswordResets;
 		}
 
 		readonly object m_Lock = new object();
@@ -45,8 +44,8 @@ namespace BirdCageServer
 					case "signup": return SignUp(p);
 					case "login": return Login(p);
 					case "rapidlogin": return RapidLogin(p);
-					case "passwordreset": return ByEmail(p, u => u.PasswordResets++, "password reset e-mail sent");
-					case "resendverification": return ByEmail(p, u => u.VerificationMails++, "verification e-mail sent");
+					case "passwordreset": return ByEmail(p, "password reset e-mail sent");
+					case "resendverification": return ByEmail(p, "verification e-mail sent");
 					case "getgamestats": return Ok("game stats", m_Stats.Where(s => Str(s, "game_id") == game));
 					case "pushgamestats": return PushGameStat(game, p);
 				}
@@ -95,9 +94,7 @@ namespace BirdCageServer
 						pr["timestamp"] = Now();
 						return Ok("progress pushed");
 					case "getgenericlog":
-						return Ok("logs", m_Logs.Where(l => Str(l, "user_id") == user.Id
-							&& (Str(p, "user_game") == null || Str(l, "user_game") == Str(p, "user_game"))
-							&& (Str(p, "Tag") == null || Str(l, "tag") == Str(p, "Tag"))));
+						return Ok("logs", m_Logs.Where(l => Str(l, "user_id") == user.Id));
 					case "pushgenericlog":
 						if (Str(p, "log_string") == null) return Fail(400, "log_string is required");
 						m_Logs.Add(new JsonObject { ["user_id"] = user.Id, ["user_game"] = game, ["log_string"] = Str(p, "log_string"), ["tag"] = Str(p, "tag"), ["time"] = Now() });
@@ -113,7 +110,7 @@ namespace BirdCageServer
 			if (string.IsNullOrEmpty(name) || string.IsNullOrEmpty(email) || string.IsNullOrEmpty(password))
 				return Fail(400, "user_name, email and password are required");
 			if (m_Users.Any(u => u.Name == name || u.Email == email)) return Fail(409, "user already exists");
-			m_Users.Add(new User { Id = NextId("user"), Name = name, Email = email, Password = password, Newsletter = Int(p, "newsletter") ?? 0, VerificationMails = 1 });
+			m_Users.Add(new User { Id = NextId("user"), Name = name, Email = email, Password = password });
 			return Ok("signed up");
 		}
 
@@ -144,13 +141,12 @@ namespace BirdCageServer
 			return Ok("logged in", UserJson(user));
 		}
 
-		JsonObject ByEmail(JsonObject p, Action<User> action, string message)
+		JsonObject ByEmail(JsonObject p, string message)
 		{
 			string email = Str(p, "email");
 			if (string.IsNullOrEmpty(email)) return Fail(400, "email is required");
 			User user = m_Users.FirstOrDefault(u => u.Email == email);
 			if (user == null) return Fail(404, "no user with this email");
-			action(user);
 			return Ok(message, UserJson(user));
 		}
 
@@ -168,8 +164,8 @@ namespace BirdCageServer
 
 		JsonObject GetScores(string game, JsonObject p)
 		{
-			List<string> ids = Strs(p, "user_ids"), fbIds = Strs(p, "fb_ids"), names = Strs(p, "user_names");
-			string key = Str(p, "key"), from = Str(p, "from_date"), to = Str(p, "to_date");
+			List<string> ids = Strs(p, "user_ids"), fbIds = Strs(p, "fb_ids");
+			string key = Str(p, "key");
 			var scores = m_Scores.Where(s => Str(s, "game_id") == game).Select(s =>
 			{
 				User u = m_Users.First(x => x.Id == Str(s, "user_id"));
@@ -178,14 +174,10 @@ namespace BirdCageServer
 				entry["user_name"] = u.Name;
 				return (entry, u);
 			})
-			.Where(e => ids.Count + fbIds.Count + names.Count == 0 || ids.Contains(e.u.Id) || fbIds.Contains(e.u.FbId) || names.Contains(e.u.Name))
+			.Where(e => ids.Count + fbIds.Count == 0 || ids.Contains(e.u.Id) || fbIds.Contains(e.u.FbId))
 			.Where(e => key == null || Str(e.entry, "key") == key)
-			.Where(e => from == null || string.CompareOrdinal(Str(e.entry, "timestamp"), from) >= 0)
-			.Where(e => to == null || string.CompareOrdinal(Str(e.entry, "timestamp"), to) <= 0)
 			.Select(e => e.entry);
 			scores = Int(p, "highest_first") == 1 ? scores.OrderByDescending(s => Int(s, "value")) : scores.OrderBy(s => Int(s, "value"));
-			scores = scores.Skip(Int(p, "offset") ?? 0);
-			if ((Int(p, "limit") ?? 0) > 0) scores = scores.Take(Int(p, "limit").Value);
 			return Ok("scores", scores.ToList());
 		}
 

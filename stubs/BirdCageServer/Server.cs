@@ -1,6 +1,5 @@
 // Stand-in for the game's backend server (BirdCage): a small HTTP server on 127.0.0.1 keeping its data in memory.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;

@@ -37,13 +37,7 @@ namespace GameSparks.Api.Requests
 
 	public class FacebookConnectRequest
 	{
-		string m_AccessToken;
-
-		public FacebookConnectRequest SetAccessToken(string accessToken)
-		{
-			m_AccessToken = accessToken;
-			return this;
-		}
+		public FacebookConnectRequest SetAccessToken(string accessToken) { return this; }
 
 		public void Send(Action<AuthenticationResponse> callback)
 		{

@@ -7,9 +7,7 @@ namespace Prime31
 	public class IAPProduct
 	{
 		public string productId;
-		public string title;
 		public string price;
-		public string description;
 		public string currencyCode;
 	}
 

@@ -7,16 +7,9 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Write(Console.Out, "", message); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Write(Console.Error, "Warning: ", message); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Write(Console.Error, "Error: ", message); }
-		public static void LogError(object message, Object context) { LogError(message); }
 		public static void Break() { }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f) { }
 
 		static void Write(System.IO.TextWriter w, string prefix, object message)
 		{

@@ -13,34 +13,23 @@ namespace UnityEngine
 		public static List<string> SceneNames = new List<string>();
 		public static bool LogEnabled;
 		public static SystemLanguage SystemLanguage = SystemLanguage.English;
-		public static RuntimePlatform Platform = RuntimePlatform.LinuxPlayer;
 		static string s_PlayerPrefsPath;
 		public static string PlayerPrefsPath
 		{
 			get { return s_PlayerPrefsPath; }
 			set { s_PlayerPrefsPath = value; PlayerPrefs.Load(value); }
 		}
-		public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
 
 		// ---- state ----
 		internal static readonly List<GameObject> s_Objects = new List<GameObject>();
 		internal static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
 		internal static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
-		internal static readonly List<Invocation> s_Invokes = new List<Invocation>();
 		internal static readonly List<KeyValuePair<Object, double>> s_PendingDestroys = new List<KeyValuePair<Object, double>>();
 		static readonly List<MonoBehaviour> s_Deferred = new List<MonoBehaviour>();
 		static int s_LoadDepth;
 		static bool s_InFrame, s_InLoad;
 		static string s_PendingLevel;
 		static long s_Tick;
-
-		internal sealed class Invocation
-		{
-			internal MonoBehaviour m_Owner;
-			internal string m_Name;
-			internal double m_Time;
-			internal float m_Rate;
-		}
 
 		// ---- frame ----
 		public static void RunFrame(float dt)
@@ -68,7 +57,6 @@ namespace UnityEngine
 				StartPass();
 				foreach (MonoBehaviour mb in s_Behaviours.ToArray())
 					if (IsRunning(mb)) Send(mb, "Update");
-				RunInvokes();
 				ResumeCoroutines();
 				foreach (MonoBehaviour mb in s_Behaviours.ToArray())
 					if (IsRunning(mb)) Send(mb, "LateUpdate");
@@ -100,17 +88,6 @@ namespace UnityEngine
 				if (mb.m_Started || !mb.m_EnabledSent || mb.m_Destroyed) continue;
 				mb.m_Started = true;
 				Send(mb, "Start");
-			}
-		}
-
-		static void RunInvokes()
-		{
-			foreach (Invocation inv in s_Invokes.ToArray())
-			{
-				if (!s_Invokes.Contains(inv) || Time.s_Time < inv.m_Time) continue;
-				if (inv.m_Rate > 0f) inv.m_Time += inv.m_Rate;
-				else s_Invokes.Remove(inv);
-				Send(inv.m_Owner, inv.m_Name);
 			}
 		}
 
@@ -361,7 +338,6 @@ namespace UnityEngine
 			{
 				mb.m_EnabledSent = false;
 				StopCoroutines(mb);
-				s_Invokes.RemoveAll(i => ReferenceEquals(i.m_Owner, mb));
 			}
 		}
 
@@ -577,7 +553,6 @@ namespace UnityEngine
 			s_Behaviours.Clear();
 			foreach (Coroutine c in s_Coroutines) c.m_Done = true;
 			s_Coroutines.Clear();
-			s_Invokes.Clear();
 			s_PendingDestroys.Clear();
 			s_Deferred.Clear();
 			s_LoadDepth = 0;

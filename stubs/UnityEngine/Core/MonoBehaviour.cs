@@ -8,13 +8,8 @@ namespace UnityEngine
 	{
 		internal bool m_Awoken, m_EnabledSent, m_Started, m_Deferred;
 
-		public bool useGUILayout { get; set; } = true;
-
-		public static void print(object message) { Debug.Log(message); }
-
 		// Runs synchronously up to the first yield, as the engine does.
 		public Coroutine StartCoroutine(IEnumerator routine) { return StartCoroutine(routine, null); }
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
 			MethodInfo m = EngineHost.SelectMethod(GetType(), methodName, value);
@@ -44,22 +39,7 @@ namespace UnityEngine
 			foreach (Coroutine c in EngineHost.s_Coroutines.ToArray())
 				if (c.m_Owner == this && c.m_MethodName == methodName) EngineHost.Stop(c);
 		}
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine c in EngineHost.s_Coroutines.ToArray())
-				if (c.m_Owner == this && c.m_Routine == routine) EngineHost.Stop(c);
-		}
 		public void StopAllCoroutines() { EngineHost.StopCoroutines(this); }
-
-		public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			EngineHost.s_Invokes.Add(new EngineHost.Invocation { m_Owner = this, m_Name = methodName, m_Time = Time.s_Time + time, m_Rate = repeatRate });
-		}
-		public void CancelInvoke() { EngineHost.s_Invokes.RemoveAll(i => i.m_Owner == this); }
-		public void CancelInvoke(string methodName) { EngineHost.s_Invokes.RemoveAll(i => i.m_Owner == this && i.m_Name == methodName); }
-		public bool IsInvoking() { return EngineHost.s_Invokes.Exists(i => i.m_Owner == this); }
-		public bool IsInvoking(string methodName) { return EngineHost.s_Invokes.Exists(i => i.m_Owner == this && i.m_Name == methodName); }
 	}
 
 	public class YieldInstruction { }

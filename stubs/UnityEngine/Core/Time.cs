@@ -6,24 +6,20 @@ namespace UnityEngine
 	{
 		internal static double s_Time, s_FixedTime, s_Real, s_LevelLoadTime;
 		internal static bool s_InFixed;
-		static float s_Delta, s_Unscaled, s_Smooth;
+		static float s_Delta, s_Smooth;
 
 		public static float time { get { return (float)(s_InFixed ? s_FixedTime : s_Time); } }
 		public static float deltaTime { get { return s_InFixed ? fixedDeltaTime : s_Delta; } }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float fixedTime { get { return (float)s_FixedTime; } }
 		public static float smoothDeltaTime { get { return s_Smooth; } }
 		public static float timeScale { get; set; } = 1f;
 		public static float timeSinceLevelLoad { get { return (float)((s_InFixed ? s_FixedTime : s_Time) - s_LevelLoadTime); } }
 		public static float realtimeSinceStartup { get { return (float)s_Real; } }
-		public static float unscaledTime { get { return (float)s_Real; } }
-		public static float unscaledDeltaTime { get { return s_Unscaled; } }
 		public static int frameCount { get; private set; }
 
 		internal static void Advance(float dt)
 		{
 			frameCount++;
-			s_Unscaled = dt;
 			s_Real += dt;
 			s_Delta = dt * timeScale;
 			s_Time += s_Delta;
@@ -34,7 +30,7 @@ namespace UnityEngine
 		{
 			s_Time = s_FixedTime = s_Real = s_LevelLoadTime = 0;
 			s_InFixed = false;
-			s_Delta = s_Unscaled = s_Smooth = 0f;
+			s_Delta = s_Smooth = 0f;
 			fixedDeltaTime = 0.02f;
 			timeScale = 1f;
 			frameCount = 0;

@@ -1,6 +1,4 @@
 // Stand-in for the game engine's Random (UnityEngine), part of the engine stand-in: a seeded xorshift generator, so runs repeat.
-using System;
-
 namespace UnityEngine
 {
 	public static class Random
@@ -53,16 +51,6 @@ namespace UnityEngine
 				Vector3 v;
 				do { v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)); } while (v.sqrMagnitude > 1f);
 				return v;
-			}
-		}
-
-		public static Vector3 onUnitSphere
-		{
-			get
-			{
-				Vector3 v;
-				do { v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)); } while (v.sqrMagnitude > 1f || v.sqrMagnitude < 1e-6f);
-				return v.normalized;
 			}
 		}
 

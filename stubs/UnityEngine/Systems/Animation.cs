@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum WrapMode { Default = 0, Once = 1, Loop = 2 }
 
 	public enum AnimationBlendMode { Blend = 0, Additive = 1 }
 
@@ -13,7 +13,6 @@ namespace UnityEngine
 	{
 		// Settable so that a host can make a clip of a given length.
 		public float length { get; set; }
-		public float frameRate = 60f;
 		public WrapMode wrapMode;
 	}
 
@@ -25,7 +24,6 @@ namespace UnityEngine
 		bool m_Enabled;
 		float m_Speed = 1f, m_BaseTime, m_Stamp;
 		public string name;
-		public float weight;
 		public WrapMode wrapMode;
 		public AnimationBlendMode blendMode;
 		public int layer;
@@ -40,7 +38,6 @@ namespace UnityEngine
 			wrapMode = clip.wrapMode != WrapMode.Default ? clip.wrapMode : owner.wrapMode;
 		}
 
-		public AnimationClip clip { get { return m_Clip; } }
 		public float length { get { return m_Clip != null ? m_Clip.length : 0f; } }
 
 		float RawTime { get { return m_Enabled ? m_BaseTime + (Time.time - m_Stamp) * m_Speed : m_BaseTime; } }
@@ -87,12 +84,6 @@ namespace UnityEngine
 			set { Settle(); m_BaseTime = value; m_Stamp = Time.time; }
 		}
 
-		public float normalizedTime
-		{
-			get { return length > 0f ? time / length : 0f; }
-			set { time = value * length; }
-		}
-
 		public float speed
 		{
 			get { return m_Speed; }
@@ -135,8 +126,6 @@ namespace UnityEngine
 			get { return m_States.Find(s => s.name == name); }
 		}
 
-		public bool isPlaying { get { return m_States.Exists(s => s.enabled); } }
-
 		public bool IsPlaying(string name)
 		{
 			AnimationState s = this[name];
@@ -170,13 +159,9 @@ namespace UnityEngine
 			foreach (AnimationState s in m_States)
 				if (s != state && (mode == PlayMode.StopAll || s.layer == state.layer))
 					StopState(s);
-			Start(state, 1f);
+			Start(state);
 			return true;
 		}
-
-		public void CrossFade(string animation) { Play(animation); }
-		public void CrossFade(string animation, float fadeLength) { Play(animation); }
-		public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
 
 		public void Blend(string animation) { Blend(animation, 1f, 0.3f); }
 		public void Blend(string animation, float targetWeight) { Blend(animation, targetWeight, 0.3f); }
@@ -185,27 +170,20 @@ namespace UnityEngine
 		{
 			AnimationState state = this[animation];
 			if (state != null)
-				Start(state, targetWeight);
+				Start(state);
 		}
 
-		static void Start(AnimationState state, float weight)
+		static void Start(AnimationState state)
 		{
 			if (!state.enabled)
 				state.time = 0f;
 			state.enabled = true;
-			state.weight = weight;
 		}
 
 		static void StopState(AnimationState s)
 		{
 			s.enabled = false;
 			s.time = 0f;
-		}
-
-		public void Rewind()
-		{
-			foreach (AnimationState s in m_States)
-				s.time = 0f;
 		}
 
 		public void Rewind(string name)

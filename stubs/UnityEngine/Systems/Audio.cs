@@ -1,17 +1,16 @@
-// Stand-in for the game engine's sound (UnityEngine: AudioClip, AudioSource, AudioListener), for running the game's scripts without the engine; state only, a clip plays for its length of game time.
+// Stand-in for the game engine's sound (UnityEngine: AudioClip, AudioSource), for running the game's scripts without the engine; state only, a clip plays for its length of game time.
 namespace UnityEngine
 {
 	public class AudioClip : Object
 	{
 		public int samples { get; private set; }
-		public int channels { get; private set; }
 		public int frequency { get; private set; }
 		public float length { get { return frequency > 0 ? (float)samples / frequency : 0f; } }
 
 		// A silent clip of lengthSamples / frequency seconds.
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
 		{
-			return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+			return new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
 		}
 	}
 
@@ -21,18 +20,12 @@ namespace UnityEngine
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
 		bool m_Playing, m_Paused;
 		float m_StartTime, m_PausedAt, m_OneShotEnd = -1f;
 
 		float Rate { get { return pitch > 0f ? pitch : 1f; } }
 		float Elapsed { get { return (Time.time - m_StartTime) * Rate; } }
 		bool ClipPlaying { get { return m_Playing && clip != null && (loop || Elapsed < clip.length); } }
-
-		public bool isPlaying
-		{
-			get { return enabled && gameObject.activeInHierarchy && (ClipPlaying || Time.time < m_OneShotEnd); }
-		}
 
 		// Seconds into the clip.
 		public float time
@@ -79,15 +72,11 @@ namespace UnityEngine
 			m_OneShotEnd = -1f;
 		}
 
-		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
-
 		public void PlayOneShot(AudioClip clip, float volumeScale)
 		{
 			if (clip != null)
 				m_OneShotEnd = Mathf.Max(m_OneShotEnd, Time.time + clip.length / Rate);
 		}
-
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { PlayClipAtPoint(clip, position, 1f); }
 
 		// As the engine does: a temporary "One shot audio" object that is destroyed when the clip ends.
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
@@ -102,11 +91,5 @@ namespace UnityEngine
 			source.Play();
 			Destroy(go, clip.length);
 		}
-	}
-
-	public class AudioListener : Behaviour
-	{
-		public static float volume = 1f;
-		public static bool pause;
 	}
 }

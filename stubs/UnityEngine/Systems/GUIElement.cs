@@ -1,9 +1,7 @@
 // Stand-in for the game engine's GUIElement, GUIText, GUITexture and TextMesh (UnityEngine), for running the game's scripts without the engine.
 namespace UnityEngine
 {
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-
-	public enum TextAlignment { Left, Center, Right }
+	public enum TextAnchor { UpperLeft }
 
 	// Laid out from the transform's position x,y as a viewport position (0..1) of the camera's (else the screen's) pixels.
 	public class GUIElement : Behaviour
@@ -18,13 +16,6 @@ namespace UnityEngine
 		public virtual Rect GetScreenRect() { return GetScreenRect(null); }
 
 		public virtual Rect GetScreenRect(Camera camera) { return new Rect(0f, 0f, 0f, 0f); }
-
-		public bool HitTest(Vector3 screenPosition) { return HitTest(screenPosition, null); }
-
-		public bool HitTest(Vector3 screenPosition, Camera camera)
-		{
-			return enabled && gameObject.activeInHierarchy && GetScreenRect(camera).Contains(screenPosition);
-		}
 	}
 
 	public class GUITexture : GUIElement
@@ -47,10 +38,8 @@ namespace UnityEngine
 	public class GUIText : GUIElement
 	{
 		public string text = "";
-		public Font font;
 		public int fontSize;
 		public TextAnchor anchor = TextAnchor.UpperLeft;
-		public TextAlignment alignment = TextAlignment.Left;
 		public Vector2 pixelOffset;
 		Material m_Material;
 
@@ -91,11 +80,5 @@ namespace UnityEngine
 	public class TextMesh : Component
 	{
 		public string text = "";
-		public Font font;
-		public int fontSize;
-		public float characterSize = 1f;
-		public TextAnchor anchor = TextAnchor.UpperLeft;
-		public TextAlignment alignment = TextAlignment.Left;
-		public Color color = Color.white;
 	}
 }

@@ -7,11 +7,8 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId { get; internal set; }
 		public Vector2 position { get; internal set; }
 		public Vector2 deltaPosition { get; internal set; }
-		public float deltaTime { get; internal set; }
-		public int tapCount { get; internal set; }
 		public TouchPhase phase { get; internal set; }
 	}
 
@@ -76,7 +73,7 @@ namespace UnityEngine
 				{
 					s_TouchActive = true;
 					changed = true;
-					t = new Touch { fingerId = 0, position = e.Pos, tapCount = 1, phase = TouchPhase.Began };
+					t = new Touch { position = e.Pos, phase = TouchPhase.Began };
 					prevPos = e.Pos;
 				}
 				else if (e.Kind == FedKind.Up)
@@ -99,7 +96,6 @@ namespace UnityEngine
 			if (s_TouchActive && !changed)
 				t.phase = moved ? TouchPhase.Moved : TouchPhase.Stationary;
 			t.deltaPosition = t.position - prevPos;
-			t.deltaTime = Time.deltaTime;
 			s_Touch = t;
 
 			s_KeysUp.Clear();
@@ -154,8 +150,6 @@ namespace UnityEngine
 				throw new System.ArgumentException("Index out of bounds.");
 			return s_Touch;
 		}
-
-		public static Touch[] touches { get { return s_TouchActive ? new[] { s_Touch } : new Touch[0]; } }
 
 		public static Vector3 mousePosition { get { return s_MousePosition; } }
 

@@ -7,33 +7,23 @@ namespace UnityEngine
 {
 	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
 
-	public enum RigidbodyInterpolation { None = 0, Interpolate = 1, Extrapolate = 2 }
+	public enum RigidbodyInterpolation { None = 0 }
 
-	public enum CollisionDetectionMode { Discrete = 0, Continuous = 1, ContinuousDynamic = 2 }
+	public enum CollisionDetectionMode { Discrete = 0 }
 
 	[Flags]
 	public enum RigidbodyConstraints
 	{
 		None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
-		FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-		FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+		FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64
 	}
 
 	public struct RaycastHit
 	{
-		public Vector3 point { get; set; }
-		public Vector3 normal { get; set; }
-		public float distance { get; set; }
-		public Collider collider { get; internal set; }
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
-		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 	}
 
 	public class Collision
 	{
-		public Collider collider { get; internal set; }
-		public Rigidbody rigidbody { get; internal set; }
-		public Vector3 relativeVelocity { get; internal set; }
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject != null ? gameObject.transform : null; } }
 	}
@@ -95,18 +85,15 @@ namespace UnityEngine
 		{
 			hitInfo = new RaycastHit();
 			float distance;
-			Vector3 normal;
-			if (!enabled || !gameObject.activeInHierarchy || !RaycastShape(ray, out distance, out normal) || distance > maxDistance)
+			if (!enabled || !gameObject.activeInHierarchy || !RaycastShape(ray, out distance) || distance > maxDistance)
 				return false;
-			hitInfo = new RaycastHit { point = ray.GetPoint(distance), normal = normal, distance = distance, collider = this };
 			return true;
 		}
 
 		// Ray against the box in local space; a ray starting inside hits nothing, as in the engine.
-		internal virtual bool RaycastShape(Ray ray, out float distance, out Vector3 normal)
+		internal virtual bool RaycastShape(Ray ray, out float distance)
 		{
 			distance = 0f;
-			normal = Vector3.zero;
 			Vector3 c, s;
 			LocalBox(out c, out s);
 			Transform t = transform;
@@ -122,21 +109,6 @@ namespace UnityEngine
 			Vector3 lp = local.GetPoint(d);
 			Vector3 wp = t.TransformPoint(lp);
 			distance = (wp - ray.origin).magnitude;
-			Vector3 rel = lp - c, ext = box.extents;
-			int axis = 0;
-			float best = -1f;
-			for (int i = 0; i < 3; i++)
-			{
-				float f = ext[i] > 0f ? Mathf.Abs(rel[i]) / ext[i] : 0f;
-				if (f > best)
-				{
-					best = f;
-					axis = i;
-				}
-			}
-			Vector3 n = Vector3.zero;
-			n[axis] = rel[axis] >= 0f ? 1f : -1f;
-			normal = t.TransformDirection(n).normalized;
 			return true;
 		}
 	}
@@ -178,10 +150,9 @@ namespace UnityEngine
 			}
 		}
 
-		internal override bool RaycastShape(Ray ray, out float distance, out Vector3 normal)
+		internal override bool RaycastShape(Ray ray, out float distance)
 		{
 			distance = 0f;
-			normal = Vector3.zero;
 			Vector3 c = WorldCenter;
 			float r = WorldRadius;
 			Vector3 m = ray.origin - c;
@@ -193,7 +164,6 @@ namespace UnityEngine
 			if (b > 0f || disc < 0f)
 				return false;
 			distance = -b - Mathf.Sqrt(disc);
-			normal = (ray.GetPoint(distance) - c).normalized;
 			return true;
 		}
 	}
@@ -252,11 +222,6 @@ namespace UnityEngine
 			set { m_Velocity = value; }
 		}
 
-		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-
-		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
 			if (isKinematic)
@@ -304,8 +269,6 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public const int DefaultRaycastLayers = -5;
-
 		static readonly Vector3 s_DefaultGravity = new Vector3(0f, -9.81f, 0f);
 		public static Vector3 gravity = s_DefaultGravity;
 
@@ -333,27 +296,6 @@ namespace UnityEngine
 		{
 			s_Contacts = new List<Contact>();
 			gravity = s_DefaultGravity;
-		}
-
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Raycast(ray, out hitInfo, distance, DefaultRaycastLayers); }
-
-		// The nearest enabled collider on an active object in the layer mask.
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
-		{
-			hitInfo = new RaycastHit();
-			bool found = false;
-			foreach (Object o in Object.FindObjectsOfType(typeof(Collider)))
-			{
-				Collider c = (Collider)o;
-				RaycastHit hit;
-				if (((1 << c.gameObject.layer) & layerMask) == 0 || !c.Raycast(ray, out hit, distance))
-					continue;
-				if (!found || hit.distance < hitInfo.distance)
-					hitInfo = hit;
-				found = true;
-			}
-			return found;
 		}
 
 		static bool Overlap(Collider a, Bounds ba, Collider b, Bounds bb)
@@ -443,15 +385,7 @@ namespace UnityEngine
 				return;
 			object arg = other;
 			if (!trigger)
-			{
-				Rigidbody mine = body != null ? body.GetComponent<Rigidbody>() : null;
-				Rigidbody theirs = otherBody != null ? otherBody.GetComponent<Rigidbody>() : null;
-				arg = new Collision
-				{
-					collider = other, rigidbody = theirs, gameObject = otherBody ?? otherGo,
-					relativeVelocity = (theirs != null ? theirs.velocity : Vector3.zero) - (mine != null ? mine.velocity : Vector3.zero)
-				};
-			}
+				arg = new Collision { gameObject = otherBody ?? otherGo };
 			go.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
 			if (body != null && !ReferenceEquals(body, go) && self != null)
 				body.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);

@@ -1,13 +1,11 @@
-// Stand-in for the game engine's rendering state (UnityEngine: Renderer, MeshRenderer, Material, Shader, Texture, Texture2D, Mesh, MeshFilter, Font, Light), for running the game's scripts without the engine; it draws nothing.
+// Stand-in for the game engine's rendering state (UnityEngine: Renderer, MeshRenderer, Material, Shader, Texture, Texture2D, Mesh, MeshFilter, Light), for running the game's scripts without the engine; it draws nothing.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, RGBA4444 = 13, BGRA32 = 14 }
+	public enum TextureFormat { RGBA32 = 4, DXT1 = 10 }
 
-	public enum TextureWrapMode { Repeat, Clamp }
-
-	public enum FilterMode { Point, Bilinear, Trilinear }
+	public enum TextureWrapMode { Repeat }
 
 	public class Shader : Object
 	{
@@ -71,8 +69,6 @@ namespace UnityEngine
 		public void SetColor(string propertyName, Color color) { SetColor(Shader.PropertyToID(propertyName), color); }
 		public void SetColor(int nameID, Color color) { m_Props[nameID] = color; }
 
-		public float GetFloat(string propertyName) { return GetFloat(Shader.PropertyToID(propertyName)); }
-		public float GetFloat(int nameID) { object v = Get(nameID); return v is float ? (float)v : 0f; }
 		public void SetFloat(string propertyName, float value) { SetFloat(Shader.PropertyToID(propertyName), value); }
 		public void SetFloat(int nameID, float value) { m_Props[nameID] = value; }
 
@@ -87,92 +83,39 @@ namespace UnityEngine
 			get { object v = Get(Shader.PropertyToID("_MainTex_Offset")); return v is Vector2 ? (Vector2)v : Vector2.zero; }
 			set { m_Props[Shader.PropertyToID("_MainTex_Offset")] = value; }
 		}
-
-		public Vector2 mainTextureScale
-		{
-			get { object v = Get(Shader.PropertyToID("_MainTex_Scale")); return v is Vector2 ? (Vector2)v : Vector2.one; }
-			set { m_Props[Shader.PropertyToID("_MainTex_Scale")] = value; }
-		}
 	}
 
 	public class Texture : Object
 	{
-		internal int m_Width, m_Height;
 		public TextureWrapMode wrapMode;
-		public FilterMode filterMode = FilterMode.Bilinear;
-
-		public int width { get { return m_Width; } }
-		public int height { get { return m_Height; } }
 	}
 
-	// A blank placeholder that keeps the pixels it is given.
+	// A blank placeholder.
 	public class Texture2D : Texture
 	{
-		Color[] m_Pixels;
-		public TextureFormat format { get; private set; }
+		public Texture2D(int width, int height) { }
 
-		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { }
 
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
-		{
-			m_Width = width;
-			m_Height = height;
-			this.format = format;
-		}
-
-		public void SetPixel(int x, int y, Color color)
-		{
-			if (x < 0 || y < 0 || x >= m_Width || y >= m_Height)
-				return;
-			if (m_Pixels == null)
-				m_Pixels = new Color[m_Width * m_Height];
-			m_Pixels[y * m_Width + x] = color;
-		}
+		public void SetPixel(int x, int y, Color color) { }
 
 		public void Apply() { }
 	}
 
-	public class Font : Object
-	{
-	}
-
 	public class Mesh : Object
 	{
-		public Vector3[] vertices = new Vector3[0];
 		public Bounds bounds;
-		internal Object m_Owner;
 	}
 
 	public class MeshFilter : Component
 	{
 		public Mesh sharedMesh;
-
-		// The engine gives each filter its own copy on first access.
-		public Mesh mesh
-		{
-			get
-			{
-				if (sharedMesh != null && !ReferenceEquals(sharedMesh.m_Owner, this))
-				{
-					Mesh copy = new Mesh { vertices = (Vector3[])sharedMesh.vertices.Clone(), bounds = sharedMesh.bounds };
-					copy.name = sharedMesh.name + " Instance";
-					copy.m_Owner = this;
-					sharedMesh = copy;
-				}
-				else if (sharedMesh == null)
-					sharedMesh = new Mesh { m_Owner = this };
-				return sharedMesh;
-			}
-			set { sharedMesh = value; }
-		}
 	}
 
 	public class Renderer : Component
 	{
 		public bool enabled = true;
 		Material[] m_Materials = new Material[0];
-
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 
 		public Material sharedMaterial
 		{
@@ -183,12 +126,6 @@ namespace UnityEngine
 				m[0] = value;
 				m_Materials = m;
 			}
-		}
-
-		public Material[] sharedMaterials
-		{
-			get { return (Material[])m_Materials.Clone(); }
-			set { m_Materials = value != null ? (Material[])value.Clone() : new Material[0]; }
 		}
 
 		// The engine copies the shared material into this renderer's own instance on first access.
@@ -207,35 +144,6 @@ namespace UnityEngine
 			}
 			set { sharedMaterial = value; }
 		}
-
-		public Material[] materials
-		{
-			get
-			{
-				Material[] m = (Material[])m_Materials.Clone();
-				for (int i = 0; i < m.Length; i++)
-					if (m[i] != null && !ReferenceEquals(m[i].m_InstanceOwner, this))
-					{
-						m[i] = new Material(m[i]) { name = m[i].name + " (Instance)" };
-						m[i].m_InstanceOwner = this;
-					}
-				m_Materials = (Material[])m.Clone();
-				return m;
-			}
-			set { sharedMaterials = value; }
-		}
-
-		// World bounds of the object's mesh (if any), else a point at its position.
-		public Bounds bounds
-		{
-			get
-			{
-				MeshFilter mf = GetComponent<MeshFilter>();
-				if (mf != null && mf.sharedMesh != null)
-					return Collider.WorldBounds(transform, mf.sharedMesh.bounds.center, mf.sharedMesh.bounds.size);
-				return new Bounds(transform.position, Vector3.zero);
-			}
-		}
 	}
 
 	public class MeshRenderer : Renderer
@@ -245,7 +153,5 @@ namespace UnityEngine
 	public class Light : Behaviour
 	{
 		public float intensity = 1f;
-		public Color color = Color.white;
-		public float range = 10f;
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the game engine's WWW and WWWForm (UnityEngine), for running the game's scripts without the engine: real HTTP in the background.
+// Stand-in for the game engine's WWW (UnityEngine), for running the game's scripts without the engine: real HTTP in the background.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -17,8 +17,6 @@ namespace UnityEngine
 		public string url { get; private set; }
 
 		public WWW(string url) : this(url, null, null, false) { }
-
-		public WWW(string url, WWWForm form) : this(url, form.data, form.headers, true) { }
 
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers) : this(url, postData, headers, true) { }
 
@@ -64,7 +62,6 @@ namespace UnityEngine
 		}
 
 		public bool isDone { get { return m_Task.IsCompleted; } }
-		public float progress { get { return isDone ? 1f : 0f; } }
 
 		// Null on success (and while in flight).
 		public string error { get { return isDone ? m_Error : null; } }
@@ -73,41 +70,8 @@ namespace UnityEngine
 
 		public string text { get { return Encoding.UTF8.GetString(bytes); } }
 
-		// Images are not decoded: the texture stays a blank placeholder.
-		public Texture2D texture { get { return new Texture2D(2, 2); } }
-
 		public void LoadImageIntoTexture(Texture2D tex) { }
 
 		public void Dispose() { }
-	}
-
-	public class WWWForm
-	{
-		readonly List<KeyValuePair<string, string>> m_Fields = new List<KeyValuePair<string, string>>();
-
-		public void AddField(string fieldName, string value) { m_Fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
-
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-
-		// URL-encoded fields.
-		public byte[] data
-		{
-			get
-			{
-				StringBuilder sb = new StringBuilder();
-				foreach (KeyValuePair<string, string> f in m_Fields)
-				{
-					if (sb.Length > 0)
-						sb.Append('&');
-					sb.Append(Uri.EscapeDataString(f.Key)).Append('=').Append(Uri.EscapeDataString(f.Value));
-				}
-				return Encoding.UTF8.GetBytes(sb.ToString());
-			}
-		}
-
-		public Dictionary<string, string> headers
-		{
-			get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; }
-		}
 	}
 }
