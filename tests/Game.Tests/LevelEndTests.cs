@@ -5,20 +5,13 @@ using Object = UnityEngine.Object;
 
 // A level's end: the results screen (title, stars, the coin tally into the wallet, best score, rewards, its buttons),
 // the rewind question with its pack store, and the pause popup, each played from the level's start.
-public class LevelEndTests
+public class LevelEndTests : PlayTests
 {
 	// Level01 past its tutorial and chooser, the train ready at the start; progress set first through the game's setters.
 	static PlayHost Level01(System.Action progress = null)
 	{
-		EngineHost.Reset();
-		PlayHost host = new PlayHost();
-		if (progress != null)
-			progress();
-		host.Start("Level01");
-		host.Tap("TutoOK");
-		host.Tap("SuggestionTutorialPage1");
-		host.Tap("SuggestionTutorialPage2");
-		host.Wait(0.6f);
+		PlayHost host = Begin("Level01", progress);
+		ToChooser(host);
 		host.Tap("PlayButton");
 		return host;
 	}
@@ -149,9 +142,7 @@ public class LevelEndTests
 	[Fact]
 	public void TheCapitalGivesSixStarsAndItsContinueEndsTheGameOnTheMap()
 	{
-		EngineHost.Reset();
-		PlayHost host = new PlayHost();
-		host.Start("Level03_CAP");
+		PlayHost host = Begin("Level03_CAP");
 		host.Tap("SuggestionTutorialPage1");
 		host.Tap("SuggestionTutorialPage2");
 		host.Wait(0.6f);

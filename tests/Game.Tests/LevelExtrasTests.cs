@@ -5,7 +5,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 // Played from a level's start through the play host: power-ups, tutorials, the levels' scene scripting and the camera.
-public class LevelExtrasTests
+public class LevelExtrasTests : PlayTests
 {
 	static T Find<T>() where T : Object
 	{
@@ -14,22 +14,11 @@ public class LevelExtrasTests
 
 	static int Coins { get { return Find<Score>().GetCurrentCoinAmount(); } }
 
-	static PlayHost Start(string level)
-	{
-		EngineHost.Reset();
-		PlayHost host = new PlayHost();
-		host.Start(level);
-		return host;
-	}
-
 	// Past the intro tutorial and the chooser's pages; the vacuum train is picked from all options.
 	static PlayHost Level01(bool vacuumTrain = false)
 	{
-		PlayHost host = Start("Level01");
-		host.Tap("TutoOK");
-		host.Tap("SuggestionTutorialPage1");
-		host.Tap("SuggestionTutorialPage2");
-		host.Wait(0.6f);
+		PlayHost host = Begin("Level01");
+		ToChooser(host);
 		if (vacuumTrain)
 		{
 			host.Tap("AllOptions");
@@ -123,7 +112,7 @@ public class LevelExtrasTests
 		Assert.Null(Find<TrainUpgradeCoinVacuum>());
 
 		// The radio train (Level02): its power stops the train while it lasts and closes the bridge over the water.
-		host = Start("Level02");
+		host = Begin("Level02");
 		gl = Find<GameLogic>();
 		host.Wait(1);
 		host.Swipe("up");
@@ -153,7 +142,7 @@ public class LevelExtrasTests
 	public void TutorialsGoOnOKOrATouchAfterTheirCooldownAndPagesTurnOneATap()
 	{
 		// Level01's tutorial waits for its OK button; then the suggestion screen's pages turn one a tap, then Play shows.
-		PlayHost host = Start("Level01");
+		PlayHost host = Begin("Level01");
 		host.Swipe("up");
 		Assert.Contains("Tap OK.", host.Look());
 		host.Tap("TutoOK");
@@ -170,7 +159,7 @@ public class LevelExtrasTests
 
 		// Level02's forest tutorial comes when the track reaches the cell before the forest and holds the train;
 		// a touch within its cooldown leaves it, a touch after it lets the train go on.
-		host = Start("Level02");
+		host = Begin("Level02");
 		host.Wait(1);
 		host.Swipe("up");
 		host.Wait(1);
@@ -189,10 +178,7 @@ public class LevelExtrasTests
 		Assert.False(at == train.position);
 
 		// A puzzle level shows its pages once, one a tap.
-		EngineHost.Reset();
-		PlayerPrefs.SetInt("ShowSuggestionUITutorials", 0);
-		host = new PlayHost();
-		host.Start(Scenes.SecretLevel);
+		host = Begin(Scenes.SecretLevel, () => PlayerPrefs.SetInt("ShowSuggestionUITutorials", 0));
 		Assert.Contains("Pick up the letters", host.Look());
 		host.Tap("PuzzleTutorialPage1");
 		Assert.Contains("Wood is free", host.Look());
@@ -352,7 +338,7 @@ public class LevelExtrasTests
 	{
 		// Level02 starts at once: the camera pans from the start towards the water and the station until a touch,
 		// then comes back to the end of the track.
-		PlayHost host = Start("Level02");
+		PlayHost host = Begin("Level02");
 		GameLogic gl = Find<GameLogic>();
 		Transform rig = Find<CameraLogic>().transform;
 		System.Func<float> view = () => Angle(Camera.main.transform.position - rig.position);

@@ -4,28 +4,8 @@ using Object = UnityEngine.Object;
 
 // Playing a level from its start through the play host: the pre-level chooser and its packs, laying track with the
 // workers, wood and coins, specialists and the extra worker, the train's speed, pickups, crash and end station.
-public class LevelPlayTests
+public class LevelPlayTests : PlayTests
 {
-	// A player past the first launch, with the given progress set through the game's own setters.
-	static PlayHost Begin(string scene, System.Action progress = null)
-	{
-		EngineHost.Reset();
-		PlayHost host = new PlayHost();
-		if (progress != null)
-			progress();
-		host.Start(scene);
-		return host;
-	}
-
-	// Through the level's tutorial and the suggestion screen's pages, to the chooser.
-	static void ToChooser(PlayHost host)
-	{
-		host.Tap("TutoOK");
-		host.Tap("SuggestionTutorialPage1");
-		host.Tap("SuggestionTutorialPage2");
-		host.Wait(0.6f);
-	}
-
 	static GameLogic Logic()
 	{
 		return (GameLogic)Object.FindObjectOfType(typeof(GameLogic));

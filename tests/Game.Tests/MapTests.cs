@@ -5,17 +5,17 @@ using Object = UnityEngine.Object;
 
 // The world map on the saved progress, its level panel, the capital's unlock, scrolling and the way home;
 // the coin store popup of a level's pre-level chooser.
-public class MapTests
+public class MapTests : PlayTests
 {
 	// A player who has launched the game before, with the given progress set through the game's own setters.
-	static PlayHost Begin(string scene, System.Action progress = null)
+	static new PlayHost Begin(string scene, System.Action progress = null)
 	{
-		EngineHost.Reset();
-		PlayHost host = new PlayHost();
-		PlayerPrefs.SetInt("FIRST_TIME_PLAYING", 0);
-		if (progress != null)
-			progress();
-		host.Start(scene);
+		PlayHost host = PlayTests.Begin(scene, () =>
+		{
+			PlayerPrefs.SetInt("FIRST_TIME_PLAYING", 0);
+			if (progress != null)
+				progress();
+		});
 		host.Wait(0.6f);
 		return host;
 	}
@@ -29,8 +29,7 @@ public class MapTests
 	[Fact]
 	public void FirstLaunchLoadsTheFirstLevel()
 	{
-		EngineHost.Reset();
-		new PlayHost().Start(Scenes.Map);
+		PlayTests.Begin(Scenes.Map);
 		Assert.Equal("Level01", Application.loadedLevelName);
 		Assert.Equal(0, PlayerPrefs.GetInt("FIRST_TIME_PLAYING", 1));
 	}

@@ -6,16 +6,8 @@ using Xunit;
 
 // Progress and achievements, the special passengers screen, localisation, the debug displays, and the reports to
 // GameAnalytics and GameSparks.
-public class ProgressTests
+public class ProgressTests : PlayTests
 {
-	static PlayHost Begin(string scene)
-	{
-		EngineHost.Reset();
-		PlayHost host = new PlayHost();
-		host.Start(scene);
-		return host;
-	}
-
 	// The game's own state without a scene: levels "load" as empty scenes.
 	static void BeginRules(string level)
 	{
@@ -62,10 +54,7 @@ public class ProgressTests
 			GameApplication.SetSpecialPassengerCollected(1, "The baker");
 			PlayerPrefs.Save();
 
-			EngineHost.Reset();
-			EngineHost.PlayerPrefsPath = prefs;
-			PlayHost host = new PlayHost();
-			host.Start(Scenes.SpecialPassengers);
+			PlayHost host = Begin(Scenes.SpecialPassengers, () => EngineHost.PlayerPrefsPath = prefs);
 			string nl = Environment.NewLine;
 			string look = host.Look();
 			Assert.Contains("The mayor" + nl + "  standing, locked", look);

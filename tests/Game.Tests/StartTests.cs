@@ -3,16 +3,8 @@ using UnityEngine;
 using Xunit;
 
 // The start as a player meets it: splash, home screen and its settings, the world map.
-public class StartTests
+public class StartTests : PlayTests
 {
-	static PlayHost Begin(string scene)
-	{
-		EngineHost.Reset();
-		PlayHost host = new PlayHost();
-		host.Start(scene);
-		return host;
-	}
-
 	[Fact]
 	public void SplashGoesToTheHomeScreen()
 	{
