@@ -100,12 +100,12 @@ public class CameraLogic : MonoBehaviour {
             }
             POI.m_PauseDuration /= m_PointOfInterestAnimationSpeedupFactor;
             POI.m_AnimToNextPOIDuration /= m_PointOfInterestAnimationSpeedupFactor;
-            POI.Save();
             if (POI.m_AnimToNextPOIDuration == 0)
             {
                 Debug.LogWarning(string.Concat("Broken POI animation on ", POI.m_Transform, " (m_AnimToNextPOIDuration == 0), overriden with 1"));
                 POI.m_AnimToNextPOIDuration = 1;
             }
+            POI.Save();
         }
         
         if (critical)
@@ -261,6 +261,10 @@ public class CameraLogic : MonoBehaviour {
                 .Ease(m_PointOfInterestAnimEaseType);
             m_CurrentTweener = HOTween.To(this, lastAnimToNextPOIDuration, tpb);
             yield return new WaitForSeconds(lastAnimToNextPOIDuration);
+        }
+        else
+        {
+            m_AnimatingTargetPosition = false;
         }
         if (m_AnimatingTargetPosition)
         {

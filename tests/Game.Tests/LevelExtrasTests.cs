@@ -360,5 +360,17 @@ public class LevelExtrasTests : PlayTests
 		float train = Angle(gl.GetTrainPosition()), end = Angle(gl.GetEndOfTrackPosition());
 		Assert.True(end > train + 10);
 		Assert.InRange(view() - train, -4f, 4f);
+
+		// Level02 with every point of interest ignored: nothing to pan over, the camera keeps to the end of the track.
+		host = Begin("Level02", () => EngineHost.SceneBuilder = n =>
+		{
+			Scenes.Build(n);
+			if (n == "Level02")
+				Find<CameraLogic>().m_PointOfInterestList.ForEach(p => p.m_Ignore = true);
+		});
+		gl = Find<GameLogic>();
+		rig = Find<CameraLogic>().transform;
+		host.Wait(2);
+		Assert.InRange(view() - Angle(gl.GetEndOfTrackPosition()), -3f, 3f);
 	}
 }
