@@ -86,13 +86,13 @@ public class PathFollower2 : MonoBehaviour
 			{
 				m_TargetTransform.position = m_TransformList[m_CurrentTransformIndex].position;
 				m_TargetTransform.rotation = m_TransformList[m_CurrentTransformIndex].rotation;
-				NextTransformIndex();
-				
 				offsetOnPath -= m_CurrentDistanceToTravel;
+				
+				NextTransformIndex();
 			}
 			
 			m_TargetTransform.position  = m_TargetTransform.position + (m_CurrentDirection * offsetOnPath);
-			m_CurrentLerpValue = offsetOnPath/m_CurrentDistanceToTravel;
+			m_CurrentLerpValue = 1f - offsetOnPath/m_CurrentDistanceToTravel;
 			// The lerp runs from current to previous, so it is the fraction still left, matching
 			// ReachedTargetPosition.
 			Quaternion rotation = Quaternion.Lerp(GetCurrentTransformRotation(), GetPreviousTransformRotation(), m_CurrentLerpValue);

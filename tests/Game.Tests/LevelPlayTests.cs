@@ -229,6 +229,26 @@ public class LevelPlayTests : PlayTests
 	}
 
 	[Fact]
+	public void ACarStartsItsOffsetAlongThePathTurnedAsFarAsItWent()
+	{
+		// Waypoints at z 0, 3 and 7 facing ahead, the last turned right: 4 units in is 1 unit into the second segment.
+		EngineHost.Reset();
+		PathList path = new GameObject("path").AddComponent<PathList>();
+		path.m_TransformList = new System.Collections.Generic.List<Transform>();
+		foreach (float z in new[] { 0f, 3f, 7f })
+		{
+			Transform t = new GameObject("p").transform;
+			t.position = new Vector3(0, 0, z);
+			path.m_TransformList.Add(t);
+		}
+		path.m_TransformList[2].rotation = Quaternion.Euler(0, 90, 0);
+		PathFollower2 car = new GameObject("car").AddComponent<PathFollower2>();
+		car.InitPath(path, 4);
+		Assert.True(new Vector3(0, 0, 4) == car.transform.position);
+		Assert.InRange(car.transform.eulerAngles.y, 15f, 30f);
+	}
+
+	[Fact]
 	public void TheSwitchClosesTheBridgeTheTunnelFindsTheSecretLevelWhoseLettersSpellTheWord()
 	{
 		PlayHost host = Begin("Level02");
