@@ -146,7 +146,7 @@ Track: MonoBehaviour
 	}
 	public bool GetLastValidTrackPieceIsGameplayPlaced()
 	{
-		return GetLastTrackPiece().IsGamePlayPlacedTrack();
+		return GetLastValidTrackPiece().IsGamePlayPlacedTrack();
 	}
 	
 	public TrackPiece GetPiece(int curTrackIndex)
@@ -335,6 +335,7 @@ Track: MonoBehaviour
             }
             // the after part should be removed from the passed index !
             m_ConnectedTrackInfoList.RemoveRange(tpIndex, m_ConnectedTrackInfoList.Count - tpIndex);
+            m_LastValidTrackPieceIndex = Mathf.Min(m_LastValidTrackPieceIndex, m_ConnectedTrackInfoList.Count - 1);
 
         }
     }

@@ -10,18 +10,11 @@ public class TrackSwitcher : MonoBehaviour
 
 
     /// <summary>
-    /// Refuses and returns false while any child is under a train. The connected piece is
-    /// disconnected even when the switch is then refused.
+    /// Refuses and returns false while any child is under a train. Otherwise the connected piece
+    /// is disconnected first.
     /// </summary>
     public bool Switch(GameLogic gl, bool playSoundsEvents)
     {
-        TrackPiece tpToRemoveUsedState = GetConnectedTrackPiece();
-
-        if (tpToRemoveUsedState != null)
-        {
-            gl.GetTrack().RemoveConnectedTrackPiece(tpToRemoveUsedState);
-        }
-
         bool hasATrackPieceInUse = false;
         for (int iChild = 0; iChild < transform.childCount; iChild++)
         {
@@ -39,6 +32,13 @@ public class TrackSwitcher : MonoBehaviour
 
         if( hasATrackPieceInUse ) 
             return false;
+
+        TrackPiece tpToRemoveUsedState = GetConnectedTrackPiece();
+
+        if (tpToRemoveUsedState != null)
+        {
+            gl.GetTrack().RemoveConnectedTrackPiece(tpToRemoveUsedState);
+        }
 
         // Let's switch all.
         float totalDuration = 0.0f;

@@ -121,6 +121,20 @@ public class LevelPlayTests : PlayTests
 		Assert.True(laid.IsBuildDone());
 		Assert.Equal("53", Hud("Wood"));
 		Assert.True(int.Parse(Hud("Timer")) < 30);
+
+		// A switch over the laid piece and the start, with the train on the start, is refused and leaves the track as it was.
+		Track track = gl.GetTrack();
+		TrackSwitcher switcher = new GameObject("switcher").AddComponent<TrackSwitcher>();
+		laid.transform.parent = switcher.transform;
+		track.GetPiece(0).transform.parent = switcher.transform;
+		track.GetPiece(0).CurrentlyUsedByTrain = true;
+		Assert.False(switcher.Switch(gl, false));
+		Assert.Equal(2, gl.GetTrackLength());
+
+		// Taking off the built piece leaves the start as the last valid piece.
+		Assert.Same(laid, gl.GetLastValidTrackPiece());
+		track.RemoveTrackPiece(laid);
+		Assert.Same(track.GetPiece(0), gl.GetLastValidTrackPiece());
 	}
 
 	[Fact]
