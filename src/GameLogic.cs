@@ -1314,7 +1314,7 @@ public class GameLogic : MonoBehaviour
             m_PassengerCollectedInGameUI.ShowMe(false);
         }
 
-        if (m_SpawnSpecialPassenger)
+        if (m_CollectedSpecialPassenger != null)
         {
             GameApplication.SetSpecialPassengerCollected(m_SpecialPassengerIndex, m_SpecialPassengerDesc);
         }
@@ -1362,8 +1362,7 @@ public class GameLogic : MonoBehaviour
         if ((destroyPreviewTrackPiece) 
             && (m_PreviewTrackPiece != null))
         {
-            // DestroyImmediate here receives the TrackPiece component, not its GameObject.
-            DestroyImmediate(m_PreviewTrackPiece);
+            DestroyImmediate(m_PreviewTrackPiece.gameObject);
         }
 
         m_PreviewTrackPiece = null;
@@ -2198,19 +2197,19 @@ public class GameLogic : MonoBehaviour
         
         m_TrainPowerUpIcon.ShowMe(false);
         
-        // With a zero duration, the in-progress flags stay set after the icon is hidden.
+        // With a zero duration, the icon comes back and the in-progress flags clear at once.
         if (howLong > 0)
         {
             yield return new WaitForSeconds(howLong);
-            
-            if (showIconAgain)
-            {
-                m_TrainPowerUpIcon.ShowMe(true);
-            }
-
-            inHideThenShowTrainPowerUpIcon = false;
-            m_InTrainPowerup = false;
         }
+            
+        if (showIconAgain)
+        {
+            m_TrainPowerUpIcon.ShowMe(true);
+        }
+
+        inHideThenShowTrainPowerUpIcon = false;
+        m_InTrainPowerup = false;
     }
 
     public void ConnectIsolatedTrackPieces()

@@ -88,6 +88,16 @@ public class LevelEndTests : PlayTests
 		Assert.Contains("The mayor gives you 200 coins!", host.Look());
 		Assert.Equal(int.Parse(Text("FinalScoreCoins")) + 200, GameApplication.CoinScore);
 		Assert.True(GameApplication.HasSpecialPassengerBeenCollected(0));
+
+		// Reaching the station without it leaves it to come again.
+		host = Level01(() =>
+		{
+			for (int i = 0; i < 8; i++)
+				GameApplication.IncrPlayedLevelsCount();
+		});
+		Assert.Contains(Object.FindObjectsOfType(typeof(Passenger)), p => ((Passenger)p).GetIsASpecialPassenger());
+		Find<GameLogic>().ReachedEndLevelStation();
+		Assert.False(GameApplication.HasSpecialPassengerBeenCollected(0));
 	}
 
 	[Theory]

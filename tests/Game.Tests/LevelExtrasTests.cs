@@ -89,6 +89,14 @@ public class LevelExtrasTests : PlayTests
 		Object.Destroy(boost.gameObject);
 		host.Wait(0.1f);
 		Assert.Equal(speed, worker.m_Speed);
+
+		// Powers that report no duration: the icon is back at once for the second use.
+		host = Level01();
+		Find<Train>().m_Powers.ForEach(p => p.m_Duration = 0);
+		Find<GameLogic>().CollectCoin(15);
+		host.Tap("PowerUpIcon");
+		Assert.Equal(0, Coins);
+		Assert.Contains("PowerUpIcon", host.Look());
 	}
 
 	[Fact]

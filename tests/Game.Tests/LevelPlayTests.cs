@@ -102,6 +102,10 @@ public class LevelPlayTests : PlayTests
 		host.Wait(0.1f);
 		Assert.Equal(pieces + 1, Object.FindObjectsOfType(typeof(TrackPiece)).Length);
 		Assert.NotNull(GameObject.Find("Track_BR(Clone)"));
+		// Back where it began, the drag is too short: the preview goes, piece and all.
+		EngineHost.TouchMove(from);
+		host.Wait(0.1f);
+		Assert.Null(GameObject.Find("Track_BR(Clone)"));
 		EngineHost.TouchMove(from + Vector2.up * 200);
 		host.Wait(0.1f);
 		Assert.Null(GameObject.Find("Track_BR(Clone)"));
