@@ -21,6 +21,7 @@ public class InputLogic : MonoBehaviour
         m_GameLogic = gl;
         m_UseSwipeTouchMechanic = useSwipeTouchMechanic;
         m_AllowUpdate = true;
+        m_WaitForBegan = true;
     }
 
     /// <summary>
@@ -71,7 +72,10 @@ public class InputLogic : MonoBehaviour
 	    if (touchCount == 0)
             return;
 
-        TouchMechanicSwipe();
+        if (m_UseSwipeTouchMechanic)
+            TouchMechanicSwipe();
+        else
+            TouchMechanicOneTouch();
 	}
 
     void TouchMechanicSwipe()
@@ -188,6 +192,7 @@ public class InputLogic : MonoBehaviour
     public void StopUpdate()
     {
         m_AllowUpdate = false;
+        m_WaitForBegan = true;
     }
 
 }

@@ -126,6 +126,19 @@ public class LevelPlayTests : PlayTests
 		Assert.Equal("53", Hud("Wood"));
 		Assert.True(int.Parse(Hud("Timer")) < 30);
 
+		// A drag already under way when input stops is not read when input comes back: it lays nothing.
+		InputLogic input = (InputLogic)Object.FindObjectOfType(typeof(InputLogic));
+		EngineHost.TouchDown(from);
+		PlayHost.Frame();
+		input.StopUpdate();
+		EngineHost.TouchMove(from + Vector2.up * 200);
+		PlayHost.Frame();
+		input.AllowUpdate();
+		host.Wait(0.1f);
+		EngineHost.TouchUp();
+		PlayHost.Frame();
+		Assert.Equal(2, gl.GetTrackLength());
+
 		// A switch over the laid piece and the start, with the train on the start, is refused and leaves the track as it was.
 		Track track = gl.GetTrack();
 		TrackSwitcher switcher = new GameObject("switcher").AddComponent<TrackSwitcher>();
@@ -275,8 +288,11 @@ public class LevelPlayTests : PlayTests
 		host.Tap("WoodIcon");
 		TrackPiece bridge = GameObject.Find("bridge").GetComponent<TrackPiece>();
 		Assert.False(bridge.m_TrackCanBeConnected);
-		// Each piece is laid once the one before is built.
-		foreach (string way in new[] { "up", "up", "up", "left" })
+		// Each piece is laid once the one before is built; the forest tutorial after the first is tapped away.
+		host.Swipe("up");
+		host.Wait(3);
+		host.Tap("ForestTutorialText");
+		foreach (string way in new[] { "up", "up", "left" })
 		{
 			host.Swipe(way);
 			host.Wait(3);
