@@ -10,9 +10,9 @@ public class MaterialManager : MonoBehaviour
 
     public float m_FogAmount = 1f;
     /// <summary>
-    /// Color takes values from 0 to 1, so these numbers are clamped to white.
+    /// Color takes values from 0 to 1: 223, 244, 255 out of 255, a light blue.
     /// </summary>
-    public Color m_FogColor = new Color(223, 244, 255);
+    public Color m_FogColor = new Color(223 / 255f, 244 / 255f, 1f);
 
     // Use this for initialization
     void Start()

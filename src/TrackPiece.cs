@@ -195,10 +195,10 @@ public class TrackPiece : Piece
    public void DestroyInstTrackUI() { if(m_InstTrackUI!=null) { Destroy(m_InstTrackUI.gameObject); m_InstTrackUI = null; } }
    public void DestroyInstTrackArrowUI() { if(m_InstTrackArrowUI!=null) { Destroy(m_InstTrackArrowUI.gameObject); } }
     /// <summary>
-    /// Only the arrow overlay is destroyed here; the track UI instance is cleared by
+    /// Both overlays go with the piece; the track UI instance is otherwise cleared by
     /// DestroyInstTrackUI when the build finishes.
     /// </summary>
-    void OnDestroy() { DestroyInstTrackArrowUI(); }
+    void OnDestroy() { DestroyInstTrackArrowUI(); DestroyInstTrackUI(); }
    void InvertSelf()
    {
         m_PathList.Reverse();
@@ -223,7 +223,7 @@ public class TrackPiece : Piece
            if( buildDone )
            {
                // this track is free. Use the "free" material
-               if(!atAwakeTime)
+               if(!atAwakeTime && startedBuildProcess)
                   SwapMaterials();
 			   
                DestroyInstTrackUI();

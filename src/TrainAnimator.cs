@@ -38,9 +38,8 @@ public class TrainAnimator : MonoBehaviour
 		if (b)
 		{
 			m_Animation.Play();
-			// The name is fixed and must match a clip in m_Animation for the additive cabin layer
-			// to play.
-			m_Animation.Blend("Train01_Cabin", 1.0f);
+			// The additive cabin layer plays the assigned cabin clip.
+			m_Animation.Blend(m_CabinAnimClip.name, 1.0f);
 		}
 		else
 		{

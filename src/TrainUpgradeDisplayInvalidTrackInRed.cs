@@ -13,7 +13,12 @@ public class TrainUpgradeDisplayInvalidTrackInRed : TrainUpgrade
 
 	void Start ()
 	{
-        // Nothing here turns the setting back off when this object is destroyed.
+        // OnDestroy turns the setting back off when this object is destroyed.
         m_GameLogic.ShowInvalidTrackInRed = true;
+	}
+
+	void OnDestroy ()
+	{
+		m_GameLogic.ShowInvalidTrackInRed = false;
 	}
 }

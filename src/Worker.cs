@@ -209,6 +209,7 @@ public class Worker : MonoBehaviour
 	public void GoToSpecificPositionBeforePreparingTerrainState( Vector3 pos, Quaternion rot )
 	{
 		SetState( State.GoToSpecificPositionBeforePreparingTerrain );
+		m_EventListWhenBuildingAlreadyPlayed = false;
 		m_SpecificPositionBeforePreparingTerrainState = pos;
 		m_TargetRot = rot;
 	}
@@ -318,9 +319,9 @@ public class Worker : MonoBehaviour
 			{
 				SetState( State.BuildAndFollowEndOfTrack );
 				PlayEventListWhenBuilding();
-				// The flag is set in PlayEventListWhenBuilding and cleared only here. After the
-				// terrain path plays the effect, the next end-of-track arrival skips it once and
-				// then re-arms it.
+				// The flag is set in PlayEventListWhenBuilding and cleared here and when a terrain
+				// job starts. After the terrain path plays the effect, the next end-of-track arrival
+				// skips it once and then re-arms it.
 				m_EventListWhenBuildingAlreadyPlayed = false;
 			}
 			else

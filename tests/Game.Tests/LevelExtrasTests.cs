@@ -103,7 +103,7 @@ public class LevelExtrasTests : PlayTests
 	public void PowersWithTheirOwnLogicPullCoinsWidenPassengersPauseTheTrainAndSwapBridges()
 	{
 		// The vacuum train: its vacuum pulls the coin ahead to the train, passengers are reached from three times as far,
-		// invalid track shows in red (and stays so); the vacuum and the wider reach go when the power ends.
+		// invalid track shows in red; the vacuum, the wider reach and the red go when the power ends.
 		PlayHost host = Level01(true);
 		GameLogic gl = Find<GameLogic>();
 		Passenger passenger = Find<Passenger>();
