@@ -1032,6 +1032,9 @@ public class EndOfGameUI : MonoBehaviour
 		yield return StartCoroutine( AnimCoinTotalGuiText(m_UpdateFinalScoreAnimDurationPerCoin, 
 												m_CoinCountUI.GetTotalCoinCount(),
 												(m_CoinCountUI.GetTotalCoinCount() + m_CurrentTotalCoinAmount) ));
+		
+		// Added, not set: the buttons are already up here, so a share bonus may have come first.
+		GameApplication.CoinScore += m_CurrentTotalCoinAmount;
 	}
 	
 	/// <summary>

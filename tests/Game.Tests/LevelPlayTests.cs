@@ -248,6 +248,7 @@ public class LevelPlayTests : PlayTests
 		Assert.True(bridge.m_TrackCanBeConnected);
 		Assert.Contains("You found a secret level!", host.Look());
 
+		int coins = GameApplication.CoinScore;
 		host.Start(Scenes.SecretLevel);
 		host.Tap("PuzzleTutorialPage1");
 		host.Tap("PuzzleTutorialPage2");
@@ -258,7 +259,10 @@ public class LevelPlayTests : PlayTests
 			host.Swipe("up");
 			host.Wait(1);
 		}
+		int wood = ((WoodStock)Object.FindObjectOfType(typeof(WoodStock))).GetCurrent();
 		host.Wait(20);
 		Assert.Contains("You spelled the word!", host.Look());
+		// The wood left, two coins each, reaches the wallet.
+		Assert.Equal(coins + 2 * wood, GameApplication.CoinScore);
 	}
 }
