@@ -39,7 +39,7 @@ public static partial class Scenes
 			case "Level01": Level01(plan, treasure); break;
 			case "Level02": Level02(plan); break;
 			case "Level03_CAP": Level03Capital(plan); break;
-			default: Secret01(plan); break;
+			default: Secret01(plan, treasure); break;
 		}
 		foreach (Transform poi in plan.PointsOfInterest)
 			camera.m_PointOfInterestList.Add(new CameraLogic.PointOfInterest(poi) { m_PauseDuration = 1, m_AnimToNextPOIDuration = 1.5f });
@@ -185,15 +185,17 @@ public static partial class Scenes
 		plan.PointsOfInterest.Add(s2.transform);
 	}
 
-	// Reached through the tunnel of Level02: a puzzle level, the letters of the word lie on the line in order.
+	// Reached through the tunnel of Level02: a puzzle level, the letters of the word lie on the line in order, the
+	// treasure (the puzzle's reward) by its station.
 	// Swipes: up four times.
-	static void Secret01(LevelPlan plan)
+	static void Secret01(LevelPlan plan, Treasure treasure)
 	{
 		plan.PuzzleWord = "RAIL";
 		StartCell(plan);
 		for (int y = 1; y <= 4; y++)
 			plan.Letters.Add(Letter(Cell(0, y)));
 		TerrainPiece s1 = StationCell(0, 5), s2 = StationCell(0, 6);
+		TreasureAndBird(s1, treasure);
 		UpTrack(s1);
 		UpTrack(s2);
 		EndCheckpoint(s2);

@@ -1035,6 +1035,12 @@ public class EndOfGameUI : MonoBehaviour
 		
 		// Added, not set: the buttons are already up here, so a share bonus may have come first.
 		GameApplication.CoinScore += m_CurrentTotalCoinAmount;
+		
+		if( m_CollectedTreasure != null)
+		{
+			GameApplication.MaxTreasureCollected++;
+			yield return StartCoroutine( ShowCollectedTreasure(0.0f) );
+		}
 	}
 	
 	/// <summary>

@@ -262,7 +262,9 @@ public class LevelPlayTests : PlayTests
 		int wood = ((WoodStock)Object.FindObjectOfType(typeof(WoodStock))).GetCurrent();
 		host.Wait(20);
 		Assert.Contains("You spelled the word!", host.Look());
-		// The wood left, two coins each, reaches the wallet.
-		Assert.Equal(coins + 2 * wood, GameApplication.CoinScore);
+		// The wood left (two coins each) and the treasure by the station, the puzzle's reward, reach the wallet.
+		host.Wait(5);
+		Assert.Equal(coins + 2 * wood + 100, GameApplication.CoinScore);
+		Assert.True(GameApplication.HasTreasureBeenCollected(Scenes.SecretLevel));
 	}
 }
