@@ -282,6 +282,11 @@ public class MapScreen : MonoBehaviour
 	{
 		yield return new WaitForSeconds(5.0f);
 
+		// A touch may have closed it already; else the touch delegate goes with it.
+		if (m_PopupMapScreenLockedLevelMsgInstance == null)
+			yield break;
+		ggTouchManager.RemoveProcessTouchDelegate(new ggTouchManager.ProcessTouchDelegate(this.ProcessTouch));
+
 		DestroyPopupMapScreenLockedLevelMsgInstance();
 	}
 

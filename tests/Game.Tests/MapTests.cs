@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using Prime31;
 using UnityEngine;
 using Xunit;
@@ -159,6 +161,33 @@ public class MapTests : PlayTests
 		GameApplication.LoadCurrentWorldMap();
 		host.Wait(0.2f);
 		Assert.DoesNotContain("You need", host.Look());
+
+		// Closed by a touch, its 5 seconds then find it gone; left to its 5 seconds, a touch then finds it gone: no error.
+		TextWriter errors = Console.Error;
+		StringWriter log = new StringWriter();
+		try
+		{
+			Console.SetError(log);
+			EngineHost.LogEnabled = true;
+			for (int i = 0; i < 2; i++)
+			{
+				PlayerPrefs.SetInt("ShowPopupMapScreenLockedLevelMsg", 1);
+				GameApplication.LoadCurrentWorldMap();
+				host.Wait(0.2f);
+				Assert.Contains("You need", host.Look());
+				if (i == 0)
+					host.Tap("Level01");
+				host.Wait(5.5f);
+				Assert.DoesNotContain("You need", host.Look());
+				host.Tap("Level02");
+			}
+			Assert.DoesNotContain("Exception", log.ToString());
+		}
+		finally
+		{
+			EngineHost.LogEnabled = false;
+			Console.SetError(errors);
+		}
 	}
 
 	[Fact]
