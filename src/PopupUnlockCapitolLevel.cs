@@ -10,7 +10,7 @@ public class PopupUnlockCapitolLevel : PopupYesOrNo
 		m_Text.text = string.Format( m_Text.text, m_StarCountNeeded );
 	}
 	
-	void FixedUpdate()
+	void Update()
 	{
 		if (Input.GetKeyDown(KeyCode.Escape))
 		{

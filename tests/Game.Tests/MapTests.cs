@@ -123,6 +123,14 @@ public class MapTests : PlayTests
 		Assert.DoesNotContain("Unlock this capital", host.Look());
 		Assert.Contains("Level03_CAP: locked_city", host.Look());
 		Assert.Equal(3, GameApplication.StarCount);
+		// Escape answers No as well, once, and the player stays on the map.
+		for (int i = 0; i < 2; i++)
+		{
+			host.Tap("Level03_CAP");
+			host.Command("key Escape", new System.Text.StringBuilder());
+			Assert.DoesNotContain("Unlock this capital", host.Look());
+			Assert.Equal(Scenes.Map, Application.loadedLevelName);
+		}
 
 		// Paid: the missing star is given, the section and the capital are bought and the map shows it open.
 		IAP.TestPaidProducts.Add("capital_1_unlock");
