@@ -110,7 +110,7 @@ public class PopupPurchaseCoins : PopupYesOrNo
     }
 	
 
-	void FixedUpdate()
+	void Update()
 	{
 		if (Input.GetKeyDown(KeyCode.Escape))
 		{
