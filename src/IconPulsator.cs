@@ -16,6 +16,7 @@ public class IconPulsator : MonoBehaviour
 
     private Vector3 m_DefaultLocalScale;
     private bool pulsing = false;
+    private bool running = false;
 
     public void ResetDefaultLocalScale()
     {
@@ -58,22 +59,24 @@ public class IconPulsator : MonoBehaviour
             return;
 
         pulsing = true;
-        StartCoroutine(PulseIcon(m_PulsationDuration,m_PulsationAmplitude, true));
+        if (!running)
+            StartCoroutine(PulseIcon(m_PulsationDuration,m_PulsationAmplitude, true));
     }
 
     public void PulseIcon(bool b)
     {
         // Passing false only clears the flag; the running cycle still ends after its next shrink
-        // half and then restores the rest scale.
+        // half and then restores the rest scale. Passing true before then lets that cycle go on.
         if (pulsing == b)
             return;
         pulsing = b;
-        if(b)
+        if(b && !running)
             StartCoroutine(PulseIcon(m_PulsationDuration, m_PulsationAmplitude, true));
     }
 
     IEnumerator PulseIcon(float duration, float amplitude, bool state)
     {
+        running = true;
         Vector3 startScale = m_Icon.transform.localScale;
 
         // With amplitude 2 and a start scale of 1, growing ends at 2 and the following shrink ends
@@ -114,6 +117,7 @@ public class IconPulsator : MonoBehaviour
         }
         else
         {
+            running = false;
             ResetDefaultLocalScale();
         }
     }
@@ -124,6 +128,7 @@ public class IconPulsator : MonoBehaviour
             return;
 
         pulsing = false;
+        running = false;
         // Kills the chain mid-animation without restoring the scale; call ResetDefaultLocalScale
         // to return to rest.
         StopAllCoroutines();

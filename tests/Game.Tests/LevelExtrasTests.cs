@@ -311,6 +311,14 @@ public class LevelExtrasTests : PlayTests
 		Assert.True(text == null);
 		Frames(1f);
 		Assert.InRange(icon.transform.localScale.x, 1f, 1.1f);
+		// Stopped and started again within a cycle, it keeps to the one cycle.
+		pulse.PulseIcon(false);
+		pulse.PulseIcon(true);
+		for (int i = 0; i < 8; i++)
+		{
+			Frames(0.5f);
+			Assert.InRange(icon.transform.localScale.x, 1f, 2f);
+		}
 	}
 
 	static void Frames(float seconds)
