@@ -56,9 +56,9 @@ public class PopupPGSMenu : Popup
 		}
 		else
 		{
-			// Sign-in uses silent authentication only; the button updates when the result arrives
-			// via Update.
-			PlayGameServices.attemptSilentAuthentication();
+			// Sign-in shows the sign-in screen; the button updates when the result arrives via
+			// Update.
+			PlayGameServices.authenticate();
 		}
 
 		UpdateSignoutButtonText();

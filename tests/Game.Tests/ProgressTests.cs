@@ -34,7 +34,7 @@ public class ProgressTests : PlayTests
 		// Signed out: the first tier is flagged here only, and Play Games never hears of it.
 		GameApplication.MaxTreasureCollected = 1;
 		Assert.Empty(PlayGameServices.UnlockedAchievements);
-		PlayGameServices.attemptSilentAuthentication();
+		PlayGameServices.authenticate();
 		// One tier a new best: 60 treasures unlock the second tier now and the third only at the next best.
 		GameApplication.MaxTreasureCollected = 60;
 		GameApplication.MaxTreasureCollected = 60;

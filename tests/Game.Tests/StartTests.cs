@@ -1,4 +1,5 @@
 using System.IO;
+using Prime31;
 using UnityEngine;
 using Xunit;
 
@@ -13,6 +14,18 @@ public class StartTests : PlayTests
 		host.Wait(Scenes.SplashSeconds + 0.5f);
 		Assert.Equal(Scenes.Home, Application.loadedLevelName);
 		Assert.Contains("Play", host.Look());
+	}
+
+	[Fact]
+	public void ANewPlayerSignsInToPlayGamesFromItsMenu()
+	{
+		PlayHost host = Begin(Scenes.Home);
+		host.Wait(1);
+		host.Tap("PlayGames");
+		Assert.Contains("Sign in", host.Look());
+		host.Tap("SignInOut");
+		Assert.Contains("Sign out", host.Look());
+		Assert.True(PlayGameServices.isSignedIn());
 	}
 
 	[Fact]
