@@ -138,7 +138,7 @@ public class MapScreenLevel : MonoBehaviour
         GameObject star3 = go.transform.FindChild("star3").gameObject;
 
         //default
-        if (m_Purchased == false)
+        if (m_StarCount == -1)
         {
             star1.renderer.material.mainTexture = m_StarNotPlayedYetTexture;
             star2.renderer.material.mainTexture = m_StarNotPlayedYetTexture;

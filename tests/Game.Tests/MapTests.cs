@@ -50,7 +50,7 @@ public class MapTests : PlayTests
 		host.Swipe("up");
 		string look = host.Look();
 		Assert.Contains("Level01: city_1_left, stars ***, treasure", look);
-		Assert.Contains("Level02: city_1_left, stars *--", look);
+		Assert.Contains("Level02: city_1_left, stars *oo", look);
 		Assert.Contains("Level03_CAP: capital_left, stars *****o", look);
 		Assert.Contains("Secret01: secret, stars ---", look);
 
