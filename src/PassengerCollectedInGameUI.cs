@@ -20,7 +20,7 @@ public class PassengerCollectedInGameUI : MonoBehaviour {
     public void ShowMe(bool b){
         int i = 0;
         foreach(GUITexture tex in m_GuiTextures) {
-            tex.enabled = b;
+            tex.enabled = b && i < m_Count;
 
             ++i;
             if(b && i == m_Count) {
