@@ -1556,8 +1556,8 @@ public class EndOfGameUI : MonoBehaviour
 	void FixedUpdate()
 	{
 		// Escape acts only while the Stop button is visible, so it cannot quit during the tally or
-		// a secret level find.
-		if(m_StopGuiTexture.enabled && Input.GetKeyDown(KeyCode.Escape))
+		// a secret level find, nor again once HideAll has hidden it for a load.
+		if(m_StopGuiTexture.enabled && m_StopGuiTexture.gameObject.activeInHierarchy && Input.GetKeyDown(KeyCode.Escape))
 		{
 			StopPlaying(0, null);
 		}
