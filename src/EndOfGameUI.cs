@@ -545,7 +545,7 @@ public class EndOfGameUI : MonoBehaviour
 	
 	/// <summary>
 	/// Downloads a friend picture and caches it by id. The leaderboard reads it from the cache the
-	/// next time it is drawn.
+	/// next time it is drawn. A failed download is not cached, so it is tried again next time.
 	/// </summary>
 	IEnumerator GetFBProfilePicture(string fbUserId)
 	{
@@ -553,6 +553,10 @@ public class EndOfGameUI : MonoBehaviour
 		Texture2D textFb2 = new Texture2D(128,128,TextureFormat.DXT1,false);
 		
 		yield return url;
+		if(url.error != null)
+		{
+			yield break;
+		}
 		url.LoadImageIntoTexture(textFb2);
 		
 		GameApplication.AddFacebookPic(fbUserId, textFb2);		

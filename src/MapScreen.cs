@@ -1050,6 +1050,10 @@ public class MapScreen : MonoBehaviour
 
 		nb_GetFBProfilePictureDone++;
 
+		// A failed download is not cached, so it is tried again next time.
+		if (url.error != null)
+			yield break;
+
 		GameApplication.AddFacebookPic(fbUserId, textFb2);
 	}
 
