@@ -529,12 +529,13 @@ public class EndOfGameUI : MonoBehaviour
 	
 	/// <summary>
 	/// Flags a run whose coins exceed twice the best leaderboard score, for example 250 against a
-	/// best of 100. bestScore is then replaced by this run's coins, whatever the stored best was.
+	/// best of 100; with no best score yet (0) nothing is flagged. bestScore is then replaced by
+	/// this run's coins, whatever the stored best was.
 	/// </summary>
 	void UpdateLeaderboardUI()
 	{
 		bestScore = GameApplication.GetBestScoreOnCurrentLevel();
-		if( m_CurrentTotalCoinAmount >  (bestGGScore * 2) )
+		if( bestGGScore > 0 && m_CurrentTotalCoinAmount >  (bestGGScore * 2) )
 		{
 			GameApplication.LogScoreError(m_CurrentTotalCoinAmount);
 		}
