@@ -967,8 +967,9 @@ public class MapScreen : MonoBehaviour
 	private IEnumerator WaitForGettingFBProfilePics()
 	{
 		// Polled once per frame; each download coroutine increments the done counter when it
-		// finishes.
-		while (nb_GetFBProfilePictureDone != nb_GetFBProfilePicture)
+		// finishes. An earlier panel's downloads may still count here, so the count can pass the
+		// total.
+		while (nb_GetFBProfilePictureDone < nb_GetFBProfilePicture)
 		{
 			yield return new WaitForEndOfFrame();
 		}
