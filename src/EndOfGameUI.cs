@@ -1010,8 +1010,8 @@ public class EndOfGameUI : MonoBehaviour
 		
 		GameApplication.LogHowManyCoinsWeHaveJustCollected(m_CurrentTotalCoinAmount);
 		
-		// Written again after ComputeStarWon, so the stored stars become this run's count even
-		// when it is lower than the stored one.
+		// Written again after ComputeStarWon. Both setters store only a rise, so neither this run's
+		// lower count nor m_TotalStarCount left at 0 (no new stars, or a purchased level) lowers them.
 		GameApplication.CurrentLevelStarCount = m_StarCountWeHaveJustWon;
 		GameApplication.MaxCoinScore = GameApplication.CoinScore;
 		GameApplication.StarCount = m_TotalStarCount;
