@@ -529,12 +529,13 @@ public class EndOfGameUI : MonoBehaviour
 	
 	/// <summary>
 	/// Flags a run whose coins exceed twice the best leaderboard score, for example 250 against a
-	/// best of 100. bestScore is then replaced by this run's coins, whatever the stored best was.
+	/// best of 100; with no best score yet (0) nothing is flagged. bestScore is then replaced by
+	/// this run's coins, whatever the stored best was.
 	/// </summary>
 	void UpdateLeaderboardUI()
 	{
 		bestScore = GameApplication.GetBestScoreOnCurrentLevel();
-		if( m_CurrentTotalCoinAmount >  (bestGGScore * 2) )
+		if( bestGGScore > 0 && m_CurrentTotalCoinAmount >  (bestGGScore * 2) )
 		{
 			GameApplication.LogScoreError(m_CurrentTotalCoinAmount);
 		}
@@ -545,7 +546,7 @@ public class EndOfGameUI : MonoBehaviour
 	
 	/// <summary>
 	/// Downloads a friend picture and caches it by id. The leaderboard reads it from the cache the
-	/// next time it is drawn.
+	/// next time it is drawn. A failed download is not cached, so it is tried again next time.
 	/// </summary>
 	IEnumerator GetFBProfilePicture(string fbUserId)
 	{
@@ -553,6 +554,10 @@ public class EndOfGameUI : MonoBehaviour
 		Texture2D textFb2 = new Texture2D(128,128,TextureFormat.DXT1,false);
 		
 		yield return url;
+		if(url.error != null)
+		{
+			yield break;
+		}
 		url.LoadImageIntoTexture(textFb2);
 		
 		GameApplication.AddFacebookPic(fbUserId, textFb2);		
@@ -1005,8 +1010,8 @@ public class EndOfGameUI : MonoBehaviour
 		
 		GameApplication.LogHowManyCoinsWeHaveJustCollected(m_CurrentTotalCoinAmount);
 		
-		// Written again after ComputeStarWon, so the stored stars become this run's count even
-		// when it is lower than the stored one.
+		// Written again after ComputeStarWon. Both setters store only a rise, so neither this run's
+		// lower count nor m_TotalStarCount left at 0 (no new stars, or a purchased level) lowers them.
 		GameApplication.CurrentLevelStarCount = m_StarCountWeHaveJustWon;
 		GameApplication.MaxCoinScore = GameApplication.CoinScore;
 		GameApplication.StarCount = m_TotalStarCount;
@@ -1032,6 +1037,15 @@ public class EndOfGameUI : MonoBehaviour
 		yield return StartCoroutine( AnimCoinTotalGuiText(m_UpdateFinalScoreAnimDurationPerCoin, 
 												m_CoinCountUI.GetTotalCoinCount(),
 												(m_CoinCountUI.GetTotalCoinCount() + m_CurrentTotalCoinAmount) ));
+		
+		// Added, not set: the buttons are already up here, so a share bonus may have come first.
+		GameApplication.CoinScore += m_CurrentTotalCoinAmount;
+		
+		if( m_CollectedTreasure != null)
+		{
+			GameApplication.MaxTreasureCollected++;
+			yield return StartCoroutine( ShowCollectedTreasure(0.0f) );
+		}
 	}
 	
 	/// <summary>
@@ -1547,8 +1561,8 @@ public class EndOfGameUI : MonoBehaviour
 	void FixedUpdate()
 	{
 		// Escape acts only while the Stop button is visible, so it cannot quit during the tally or
-		// a secret level find.
-		if(m_StopGuiTexture.enabled && Input.GetKeyDown(KeyCode.Escape))
+		// a secret level find, nor again once HideAll has hidden it for a load.
+		if(m_StopGuiTexture.enabled && m_StopGuiTexture.gameObject.activeInHierarchy && Input.GetKeyDown(KeyCode.Escape))
 		{
 			StopPlaying(0, null);
 		}

@@ -282,6 +282,11 @@ public class MapScreen : MonoBehaviour
 	{
 		yield return new WaitForSeconds(5.0f);
 
+		// A touch may have closed it already; else the touch delegate goes with it.
+		if (m_PopupMapScreenLockedLevelMsgInstance == null)
+			yield break;
+		ggTouchManager.RemoveProcessTouchDelegate(new ggTouchManager.ProcessTouchDelegate(this.ProcessTouch));
+
 		DestroyPopupMapScreenLockedLevelMsgInstance();
 	}
 
@@ -962,8 +967,9 @@ public class MapScreen : MonoBehaviour
 	private IEnumerator WaitForGettingFBProfilePics()
 	{
 		// Polled once per frame; each download coroutine increments the done counter when it
-		// finishes.
-		while (nb_GetFBProfilePictureDone != nb_GetFBProfilePicture)
+		// finishes. An earlier panel's downloads may still count here, so the count can pass the
+		// total.
+		while (nb_GetFBProfilePictureDone < nb_GetFBProfilePicture)
 		{
 			yield return new WaitForEndOfFrame();
 		}
@@ -1044,6 +1050,10 @@ public class MapScreen : MonoBehaviour
 		url.LoadImageIntoTexture(textFb2);
 
 		nb_GetFBProfilePictureDone++;
+
+		// A failed download is not cached, so it is tried again next time.
+		if (url.error != null)
+			yield break;
 
 		GameApplication.AddFacebookPic(fbUserId, textFb2);
 	}

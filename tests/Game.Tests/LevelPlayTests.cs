@@ -302,6 +302,7 @@ public class LevelPlayTests : PlayTests
 		Assert.True(bridge.m_TrackCanBeConnected);
 		Assert.Contains("You found a secret level!", host.Look());
 
+		int coins = GameApplication.CoinScore;
 		host.Start(Scenes.SecretLevel);
 		host.Tap("PuzzleTutorialPage1");
 		host.Tap("PuzzleTutorialPage2");
@@ -312,7 +313,12 @@ public class LevelPlayTests : PlayTests
 			host.Swipe("up");
 			host.Wait(1);
 		}
+		int wood = ((WoodStock)Object.FindObjectOfType(typeof(WoodStock))).GetCurrent();
 		host.Wait(20);
 		Assert.Contains("You spelled the word!", host.Look());
+		// The wood left (two coins each) and the treasure by the station, the puzzle's reward, reach the wallet.
+		host.Wait(5);
+		Assert.Equal(coins + 2 * wood + 100, GameApplication.CoinScore);
+		Assert.True(GameApplication.HasTreasureBeenCollected(Scenes.SecretLevel));
 	}
 }

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using Prime31;
 using UnityEngine;
 using Xunit;
@@ -48,7 +50,7 @@ public class MapTests : PlayTests
 		host.Swipe("up");
 		string look = host.Look();
 		Assert.Contains("Level01: city_1_left, stars ***, treasure", look);
-		Assert.Contains("Level02: city_1_left, stars *--", look);
+		Assert.Contains("Level02: city_1_left, stars *oo", look);
 		Assert.Contains("Level03_CAP: capital_left, stars *****o", look);
 		Assert.Contains("Secret01: secret, stars ---", look);
 
@@ -121,6 +123,14 @@ public class MapTests : PlayTests
 		Assert.DoesNotContain("Unlock this capital", host.Look());
 		Assert.Contains("Level03_CAP: locked_city", host.Look());
 		Assert.Equal(3, GameApplication.StarCount);
+		// Escape answers No as well, once, and the player stays on the map.
+		for (int i = 0; i < 2; i++)
+		{
+			host.Tap("Level03_CAP");
+			host.Command("key Escape", new System.Text.StringBuilder());
+			Assert.DoesNotContain("Unlock this capital", host.Look());
+			Assert.Equal(Scenes.Map, Application.loadedLevelName);
+		}
 
 		// Paid: the missing star is given, the section and the capital are bought and the map shows it open.
 		IAP.TestPaidProducts.Add("capital_1_unlock");
@@ -159,6 +169,33 @@ public class MapTests : PlayTests
 		GameApplication.LoadCurrentWorldMap();
 		host.Wait(0.2f);
 		Assert.DoesNotContain("You need", host.Look());
+
+		// Closed by a touch, its 5 seconds then find it gone; left to its 5 seconds, a touch then finds it gone: no error.
+		TextWriter errors = Console.Error;
+		StringWriter log = new StringWriter();
+		try
+		{
+			Console.SetError(log);
+			EngineHost.LogEnabled = true;
+			for (int i = 0; i < 2; i++)
+			{
+				PlayerPrefs.SetInt("ShowPopupMapScreenLockedLevelMsg", 1);
+				GameApplication.LoadCurrentWorldMap();
+				host.Wait(0.2f);
+				Assert.Contains("You need", host.Look());
+				if (i == 0)
+					host.Tap("Level01");
+				host.Wait(5.5f);
+				Assert.DoesNotContain("You need", host.Look());
+				host.Tap("Level02");
+			}
+			Assert.DoesNotContain("Exception", log.ToString());
+		}
+		finally
+		{
+			EngineHost.LogEnabled = false;
+			Console.SetError(errors);
+		}
 	}
 
 	[Fact]
