@@ -23,10 +23,10 @@ public class ggActionExecute : ggActionBase {
 	}
 
 	/// <summary>
-	/// Pending coroutines captured an ID of at least 1, so resetting to 0 cancels them.
+	/// Pending coroutines keep the ID they started with, so bumping it cancels them.
 	/// </summary>
 	public void FNC_StopCoroutine () {
-		m_CoroutineID = 0;
+		m_CoroutineID++;
 	}
 
 	//---------------------------------------------------------

@@ -23,7 +23,7 @@ public class ggActionExecuteMulti : ggActionBase {
 	public void FNC_Setup3() { Setup ( m_EventListHolder3 ); }
 
 	public void FNC_StopCoroutine () {
-		m_CoroutineID = 0;
+		m_CoroutineID++;
 	}
 
 

@@ -46,7 +46,7 @@ public class ggActionRandom : ggActionBase {
 	}
 
 	public void FNC_StopCoroutine () {
-		m_CoroutineID = 0;
+		m_CoroutineID++;
 	}
 
 	//---------------------------------------------------------

@@ -30,7 +30,7 @@ public class ggActionRepeat : ggActionBase
 
 	public void FNC_StopCoroutine()
 	{
-		m_CoroutineID = 0;
+		m_CoroutineID++;
 	}
 
 	public override void Setup()
@@ -67,7 +67,7 @@ public class ggActionRepeat : ggActionBase
 			yield return new WaitForSeconds(m_Timer);
 		}
 
-		// FNC_StopCoroutine resets the ID to zero, which ends the loop at its next check.
+		// FNC_StopCoroutine bumps the ID too, which ends the loop at its next check.
 		while (curCoroutineID == m_CoroutineID)
 		{
 			// A disabled component skips firing but keeps looping, so firing resumes once it is

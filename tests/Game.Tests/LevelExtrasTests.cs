@@ -282,6 +282,27 @@ public class LevelExtrasTests : PlayTests
 		Frames(0.1f);
 		Assert.True(a.activeSelf && b.activeSelf);
 
+		// Each timed action, stopped half way through its wait and set up again, fires once, a second after the new setup.
+		GameObject timed = new GameObject("Timed"), spawned = new GameObject("Spawned");
+		ggEventListHolder spawn = List(timed, Event<ggEventSpawnGameObject>(timed, e => { e.PrefabToInstantiate = prefab; e.ParentGameObject = spawned; }));
+		ggActionExecute execute = timed.AddComponent<ggActionExecute>();
+		ggActionExecuteMulti multi = timed.AddComponent<ggActionExecuteMulti>();
+		ggActionRepeat repeat = timed.AddComponent<ggActionRepeat>();
+		ggActionRandom pick = timed.AddComponent<ggActionRandom>();
+		execute.m_Timer = multi.m_Timer = repeat.m_Timer = pick.m_Timer = 1;
+		execute.m_PlayAtStartup = repeat.m_PlayAtStartup = pick.m_PlayAtStartup = false;
+		execute.m_EventListHolder = multi.m_EventListHolder = repeat.m_EventListHolder = spawn;
+		pick.m_EventListHolderList = new List<ggEventListHolder> { spawn };
+		Frames(0.02f);
+		timed.SendMessage("FNC_Setup");
+		Frames(0.5f);
+		timed.SendMessage("FNC_StopCoroutine");
+		timed.SendMessage("FNC_Setup");
+		Frames(0.9f);
+		Assert.Equal(0, spawned.transform.childCount);
+		Frames(0.2f);
+		Assert.Equal(4, spawned.transform.childCount);
+
 		// A falling rock fires the ground's collision list.
 		GameObject ground = new GameObject("Ground"), splash = new GameObject("Splash");
 		splash.SetActive(false);
