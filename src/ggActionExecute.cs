@@ -36,32 +36,33 @@ public class ggActionExecute : ggActionBase {
 			return;
 		}
 		
+		float timer = m_Timer;
 		if( m_RandomTimer ) {
 			// Seeding from the full path gives the same object the same random delay.
 			Random.seed = ggGameObject.GetFullPath( gameObject ).GetHashCode();
-			m_Timer = Random.Range( 0.0f, m_Timer );
+			timer = Random.Range( 0.0f, m_Timer );
 		}
 		
 		if( m_Debug ) {
-			Debug.Log("ggActionStart.Setup from "+gameObject.name+" PlayAtStartup = "+m_PlayAtStartup+" Timer = "+m_Timer);
+			Debug.Log("ggActionStart.Setup from "+gameObject.name+" PlayAtStartup = "+m_PlayAtStartup+" Timer = "+timer);
 			if( !enabled ) Debug.LogWarning(" - ignored because it is not enabled !");
 		}
 
 		// A zero delay applies at once without a coroutine and leaves any pending one alive.
-		if( m_Timer == 0.0f ) {
+		if( timer == 0.0f ) {
 			if( this.enabled ) {
 				m_EventListHolder.Apply( true, m_Debug );
 			}
 		}
 		else {
 			m_CoroutineID++;
-			StartCoroutine( Coroutine() );
+			StartCoroutine( Coroutine( timer ) );
 		}
 	}
 	
-	IEnumerator Coroutine () {
+	IEnumerator Coroutine ( float a_Timer ) {
 		int curCoroutineID = m_CoroutineID;
-		yield return new WaitForSeconds( m_Timer );
+		yield return new WaitForSeconds( a_Timer );
 		if( curCoroutineID == m_CoroutineID ) {
 			if( this.enabled ) {
 				m_EventListHolder.Apply( gameObject.transform, m_Debug );

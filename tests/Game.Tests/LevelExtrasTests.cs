@@ -302,6 +302,11 @@ public class LevelExtrasTests : PlayTests
 		Assert.Equal(0, spawned.transform.childCount);
 		Frames(0.2f);
 		Assert.Equal(4, spawned.transform.childCount);
+		// A random delay is drawn below the timer at each setup; the timer set stays.
+		execute.m_RandomTimer = true;
+		execute.FNC_Setup();
+		execute.FNC_Setup();
+		Assert.Equal(1, execute.m_Timer);
 
 		// A falling rock fires the ground's collision list.
 		GameObject ground = new GameObject("Ground"), splash = new GameObject("Splash");
