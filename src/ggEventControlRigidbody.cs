@@ -47,14 +47,17 @@ public class ggEventControlRigidbody : ggEventBase
     public Vector3 m_Force = Vector3.zero;
     public ForceMode m_ForceMode;
 
+    // Set while the previous values hold what an Apply overrode, until ApplyDisable puts them back.
+    bool m_PrevStored;
+
     public ggEventControlRigidbody()
     {
         m_Type = eType.ControlRigidbody;
     }
 		
 	/// <summary>
-	/// Writes back only the settings whose override flag is set. The stored values are whatever the
-	/// last Apply captured.
+	/// Writes back only the settings whose override flag is set, to the values they had before the
+	/// overrides.
 	/// </summary>
 	void RestoreValues()
 	{
@@ -107,8 +110,8 @@ public class ggEventControlRigidbody : ggEventBase
 
     bool IsValid()
     {
-        // An inactive body is skipped, so nothing is captured and a later restore writes stale
-        // values.
+        // An inactive body is skipped: nothing is captured, and a restore puts back only what an
+        // earlier Apply captured.
         return Enabled && m_Rigidbody != null && m_Rigidbody.gameObject.activeSelf;
     }
 
@@ -118,8 +121,12 @@ public class ggEventControlRigidbody : ggEventBase
       if (!IsValid())
             return;
 
-        // Each override saves the current value before writing the new one. Applying twice
-        // therefore stores the first override as "previous" and loses the original.
+        // Each override saves the current value before writing the new one. A second Apply first
+        // puts the saved values back, so the originals stay saved rather than the overrides.
+        if (m_PrevStored)
+            RestoreValues();
+        m_PrevStored = true;
+
         if (m_OverrideMass)
         {
             m_PrevMass = m_Rigidbody.mass;
@@ -188,7 +195,9 @@ public class ggEventControlRigidbody : ggEventBase
 
 	public override void ApplyDisable()
 	{
-		RestoreValues();
+		if (m_PrevStored)
+			RestoreValues();
+		m_PrevStored = false;
 	}	
 		
    public override void OnDebug()

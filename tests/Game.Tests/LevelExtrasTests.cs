@@ -266,6 +266,18 @@ public class LevelExtrasTests : PlayTests
 		Assert.True(mortal == null);
 		Assert.True(body.transform.position.z > 2);
 
+		// Disabling a list puts back the body's settings however often it ran; a list that never ran leaves them.
+		Rigidbody heavy = new GameObject("Heavy").AddComponent<Rigidbody>();
+		System.Func<ggEventListHolder> weigh = () => List(on, Event<ggEventControlRigidbody>(on, e => { e.m_Rigidbody = heavy; e.m_OverrideMass = true; e.m_NewMass = 5; }));
+		ggEventListHolder twice = weigh(), never = weigh();
+		twice.Apply();
+		twice.Apply();
+		Assert.Equal(5, heavy.mass);
+		twice.enabled = false;
+		Assert.Equal(1, heavy.mass);
+		never.enabled = false;
+		Assert.Equal(1, heavy.mass);
+
 		// A random pick never plays the same list twice running.
 		GameObject a = new GameObject("A"), b = new GameObject("B");
 		a.SetActive(false);
