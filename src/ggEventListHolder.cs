@@ -154,6 +154,8 @@ public class ggEventListHolder : MonoBehaviour
 
    public void StopAllCoroutines()
    {
+      // Delayed events wait in coroutines on this holder, so those stop here too.
+      base.StopAllCoroutines();
       foreach( ggEventBase GenericEvent in m_EventList )
       {
          GenericEvent.StopAllCoroutines();

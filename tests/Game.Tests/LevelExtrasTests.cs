@@ -278,6 +278,16 @@ public class LevelExtrasTests : PlayTests
 		never.enabled = false;
 		Assert.Equal(1, heavy.mass);
 
+		// Stopping a list's coroutines drops its delayed events.
+		GameObject held = new GameObject("Held");
+		held.SetActive(false);
+		ggEventListHolder delayed = List(on, Event<ggEventActivateGameObject>(on, e => { e.GameObject = held; e.m_Delay = 1; }));
+		delayed.Apply();
+		Frames(0.5f);
+		delayed.FNC_StopAllCoroutines();
+		Frames(1);
+		Assert.False(held.activeSelf);
+
 		// A random pick never plays the same list twice running.
 		GameObject a = new GameObject("A"), b = new GameObject("B");
 		a.SetActive(false);
