@@ -377,8 +377,8 @@ public class ggMoveGameObject : MonoBehaviour
 
     void InitTranslate(Vector3 a_EndPos)
     {
-        // A target within epsilon of the start disables translation; with rotation also off the
-        // direction is zeroed so time does not advance.
+        // A target within epsilon of the start disables translation until a later target differs;
+        // with rotation also off the direction is zeroed so time does not advance.
         if (Vector3.SqrMagnitude(m_AnimStartPosition - a_EndPos) <= Mathf.Epsilon)
         {
             m_Translate = false;
@@ -389,6 +389,7 @@ public class ggMoveGameObject : MonoBehaviour
             return;
         }
 
+        m_Translate = true;
         
         if (m_EndTransform==null)
         {

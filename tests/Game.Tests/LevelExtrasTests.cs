@@ -288,6 +288,15 @@ public class LevelExtrasTests : PlayTests
 		Frames(1);
 		Assert.False(held.activeSelf);
 
+		// A move that goes nowhere, then a move three up: the object goes up.
+		GameObject lift = new GameObject("Lift");
+		ggMoveGameObject move = lift.AddComponent<ggMoveGameObject>();
+		move.m_Duration = 1;
+		Frames(0.1f);
+		move.InitPlay(null, 1, new Vector3(0, 3, 0), Vector3.zero, null, ggMoveGameObject.eInterpolationType.Linear);
+		Frames(1.1f);
+		Assert.Equal(3, lift.transform.position.y, 2);
+
 		// A random pick never plays the same list twice running.
 		GameObject a = new GameObject("A"), b = new GameObject("B");
 		a.SetActive(false);
