@@ -37,6 +37,7 @@ public class ggFadeMaterial : MonoBehaviour
 	private Color m_InitialColor;
 	
 	private float m_StartTime = -1;
+	private bool m_FadingDonePlayed;
 	
 	private Material m_TargetMaterial;
 		
@@ -108,9 +109,10 @@ public class ggFadeMaterial : MonoBehaviour
 			break;
 		}
         
-		// The event fires on every fade-out frame where the value is at least 0.95, so it may run
-		// several times, or never if the fade stays below that.
-		if(m_FadeState == eFadeState.FadeOut && f>=0.95f){
+		// The event fires once, on the first fade-out frame that is at least 95% through the eased
+		// fade.
+		if(m_FadeState == eFadeState.FadeOut && pctfadeOut>=0.95f && !m_FadingDonePlayed){
+			m_FadingDonePlayed = true;
 			if(m_EvenToPlayOnceFadingDone != null)
 				m_EvenToPlayOnceFadingDone.Apply();
 		}

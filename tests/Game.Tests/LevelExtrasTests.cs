@@ -297,6 +297,15 @@ public class LevelExtrasTests : PlayTests
 		Frames(1.1f);
 		Assert.Equal(3, lift.transform.position.y, 2);
 
+		// A fade plays its done list once, as its fade-out ends.
+		GameObject faded = Scenes.Shape("Faded"), marks = new GameObject("Marks");
+		faded.AddComponent<ggFadeMaterial>().m_EvenToPlayOnceFadingDone =
+			List(on, Event<ggEventSpawnGameObject>(on, e => { e.PrefabToInstantiate = prefab; e.ParentGameObject = marks; }));
+		Frames(0.5f);
+		Assert.Equal(0, marks.transform.childCount);
+		Frames(0.7f);
+		Assert.Equal(1, marks.transform.childCount);
+
 		// A random pick never plays the same list twice running.
 		GameObject a = new GameObject("A"), b = new GameObject("B");
 		a.SetActive(false);
