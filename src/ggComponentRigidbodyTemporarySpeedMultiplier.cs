@@ -24,8 +24,7 @@ public class ggComponentRigidbodyTemporarySpeedMultiplier : ggComponentBase
 			StartCoroutine(DestroyCoroutine(DurationParam));
 		}
 
-		// The multiplier is applied to velocity again every frame, so it compounds rather than
-		// setting a fixed speed.
+		// Update then applies only each change of the factor, so the velocity carries one factor.
 		rigidbody.velocity *= m_CurrentSpeedMultiplierParam;
 	}
 
@@ -35,6 +34,7 @@ public class ggComponentRigidbodyTemporarySpeedMultiplier : ggComponentBase
 	
 	void Update()
 	{
+		float previousSpeedMultiplier = m_CurrentSpeedMultiplierParam;
 		if(DurationParam != 0.0f)
 		{
 			// The factor eases from the multiplier to 1 over the duration; at half the duration, 3
@@ -46,7 +46,9 @@ public class ggComponentRigidbodyTemporarySpeedMultiplier : ggComponentBase
 			m_CurrentSpeedMultiplierParam = SpeedMultiplierParam;
 		}
 		
-		rigidbody.velocity *= m_CurrentSpeedMultiplierParam;
+		// A zero factor left no speed to scale back.
+		if(previousSpeedMultiplier != 0.0f)
+			rigidbody.velocity *= m_CurrentSpeedMultiplierParam / previousSpeedMultiplier;
 	}
 	
 	private IEnumerator DestroyCoroutine(float a_DurationParam)

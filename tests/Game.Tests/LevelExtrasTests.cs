@@ -278,6 +278,14 @@ public class LevelExtrasTests : PlayTests
 		never.enabled = false;
 		Assert.Equal(1, heavy.mass);
 
+		// A speed multiplier of 2 with no duration doubles a body's speed and keeps it so.
+		Rigidbody sped = new GameObject("Sped").AddComponent<Rigidbody>();
+		sped.useGravity = false;
+		sped.velocity = new Vector3(0, 0, 1);
+		sped.gameObject.AddComponent<ggComponentRigidbodyTemporarySpeedMultiplier>().m_Params = new float[] { 2, 0 };
+		Frames(0.2f);
+		Assert.Equal(2, sped.velocity.z, 3);
+
 		// Stopping a list's coroutines drops its delayed events.
 		GameObject held = new GameObject("Held");
 		held.SetActive(false);
