@@ -21,9 +21,8 @@ public class ggGameObjectInstancer
 		/// </param>
 		public static GameObject Instantiate (GameObject a_Prefab, Transform a_Transform,bool a_AttachToTransform)
 		{
-			// Only the position of a_Transform is used; the instance always starts with no
-			// rotation.
-			GameObject go = UnityEngine.Object.Instantiate(a_Prefab,a_Transform.position,Quaternion.identity) as GameObject;
+			// The instance starts at the position and rotation of a_Transform.
+			GameObject go = UnityEngine.Object.Instantiate(a_Prefab,a_Transform.position,a_Transform.rotation) as GameObject;
 			// Parenting after instantiation keeps the world position, so the instance sits at the
 			// parent's origin.
 			if(a_AttachToTransform)

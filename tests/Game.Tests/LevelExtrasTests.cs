@@ -305,6 +305,11 @@ public class LevelExtrasTests : PlayTests
 		Frames(1.1f);
 		Assert.Equal(3, lift.transform.position.y, 2);
 
+		// An instance made at a spawn point faces the way the point does.
+		Transform spawnPoint = new GameObject("SpawnPoint").transform;
+		spawnPoint.rotation = Quaternion.Euler(0, 90, 0);
+		Assert.True(spawnPoint.forward == ggGameObjectInstancer.Instantiate(prefab, spawnPoint, false).transform.forward);
+
 		// A fade plays its done list once, as its fade-out ends.
 		GameObject faded = Scenes.Shape("Faded"), marks = new GameObject("Marks");
 		faded.AddComponent<ggFadeMaterial>().m_EvenToPlayOnceFadingDone =
