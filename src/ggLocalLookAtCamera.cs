@@ -87,7 +87,7 @@ public class ggLocalLookAtCamera : MonoBehaviour
         
         if (lDotProduct < 0.0f)
         {
-            transform.RotateAroundLocal(transform.forward, ggMath.PI);
+            transform.RotateAroundLocal(Vector3.forward, ggMath.PI);
         }
     }
 

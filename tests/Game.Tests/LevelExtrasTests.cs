@@ -310,6 +310,17 @@ public class LevelExtrasTests : PlayTests
 		spawnPoint.rotation = Quaternion.Euler(0, 90, 0);
 		Assert.True(spawnPoint.forward == ggGameObjectInstancer.Instantiate(prefab, spawnPoint, false).transform.forward);
 
+		// A camera kept upright behind a tilted, upside-down target turns its half turn about its own forward: it still
+		// looks at the target, its right along the target's.
+		Transform upsideDown = new GameObject("UpsideDown").transform;
+		upsideDown.rotation = Quaternion.Euler(30, 0, 180);
+		ggLocalLookAtCamera look = new GameObject("Look").AddComponent<ggLocalLookAtCamera>();
+		look.m_TargetTransform = upsideDown;
+		look.m_LockY = true;
+		look.Compute();
+		Assert.True((upsideDown.position - look.transform.position).normalized == look.transform.forward);
+		Assert.True(Vector3.Dot(look.transform.right, upsideDown.right) > 0);
+
 		// A fade plays its done list once, as its fade-out ends.
 		GameObject faded = Scenes.Shape("Faded"), marks = new GameObject("Marks");
 		faded.AddComponent<ggFadeMaterial>().m_EvenToPlayOnceFadingDone =
