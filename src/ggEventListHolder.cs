@@ -145,7 +145,9 @@ public class ggEventListHolder : MonoBehaviour
 	// Deactivates enabled events without starting the events themselves
    public void ApplyDisable()
    {
-		// Unlike the Apply paths, this has no null check on m_EventList.
+		// Like the Apply paths, a null list (SetEventList allows one) is skipped.
+		if( m_EventList == null )
+			return;
 		foreach(ggEventBase GenericEvent in m_EventList)
 		{
          	GenericEvent.ApplyDisable();
@@ -171,6 +173,8 @@ public class ggEventListHolder : MonoBehaviour
       // event delay of -1 gives 0, so the event runs at once.
       foreach( ggEventBase GenericEvent in m_EventList )
       {
+         if( a_Debug )
+            GenericEvent.OnDebug();
          // Apply delay
          float delay = a_GlobalDelay + GenericEvent.Delay;
          if( delay <= 0.0f )
