@@ -38,8 +38,7 @@ public class ggComponentChangeLightIntensity : ggComponentBase
 			// Example: 0.5 s into a 2 s blend gives ratio 0.25, a quarter of the way to the
 			// target.
 			float ratio = (Time.time - curTime) / curInterval;
-			// The loop stops once ratio passes 1, so the last frame may land just short of the
-			// exact target.
+			// The loop stops once ratio passes 1; the exact target is then set below.
 			if (ratio > 1.0f)
 			{
 				break;
@@ -50,6 +49,7 @@ public class ggComponentChangeLightIntensity : ggComponentBase
 			yield return new WaitForEndOfFrame();
 	    }
 		
+		light.intensity = curNewIntensityParam;
 		Destroy(this);
 	}
 }

@@ -51,6 +51,7 @@ public class ggComponentSetGravityMultiplier : ggComponentBase
 			yield return new WaitForEndOfFrame();
 	    }
 		
+		Physics.gravity = a_StartGravity * curNewGravityMultiplierParam;
 		Destroy(this);
 	}
 }

@@ -9,6 +9,7 @@ public class ggComponentShake : ggComponentBase
 	public static int ParamsCount { get { return 1; } }
 	public static int ShakeForceParamIndex { get { return 0; } }
 	public float ShakeForceParam { get { return m_Params[ShakeForceParamIndex]; } set { m_Params[ShakeForceParamIndex] = value; } }
+	private Vector3 m_Offset;
 
 	void Awake ()
 	{
@@ -23,7 +24,8 @@ public class ggComponentShake : ggComponentBase
 		Vector3 vector = Random.insideUnitSphere * ShakeForceParam;
 		// Zeroing z keeps the shake in the XY plane.
 		vector.z = 0;
-		// Offsets accumulate with no return to the start point, so the object can drift.
-		transform.position += vector;
+		// Each frame takes back the last offset, so the object shakes about where it would be.
+		transform.position += vector - m_Offset;
+		m_Offset = vector;
 	}
 }
