@@ -50,9 +50,7 @@ public class ggEventControlMoveGameObject : ggEventBase
 
    bool IsValid()
    {
-      // Only Enabled is checked, so m_GameObjectToMove must be assigned or Apply and OnDebug will
-      // throw.
-      return Enabled;
+      return Enabled && m_GameObjectToMove != null;
    }
 
    public override void Apply( Vector3 a_Position, Quaternion a_Rotation, bool a_IgnorePosRot )

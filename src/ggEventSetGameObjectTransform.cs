@@ -18,9 +18,7 @@ public class ggEventSetGameObjectTransform : ggEventBase
 
    bool IsValid()
    {
-      // Transform is not checked, so an unassigned Transform throws in Apply and makes OnDebug
-      // print empty.
-      return Enabled && GameObject != null;
+      return Enabled && GameObject != null && Transform != null;
    }
 
    public override void Apply( Vector3 a_Position, Quaternion a_Rotation, bool a_IgnorePosRot )
