@@ -221,8 +221,8 @@ public class LevelExtrasTests : PlayTests
 		Assert.DoesNotContain("Welcome to the station!", host.Look());
 	}
 
-	// What the levels don't use yet: a timer, a random pick and a collision firing lists of the other events; a pulsing
-	// icon and a fading text.
+	// What the levels don't use yet: a timer, a random pick and a collision firing lists of the other events, those lists
+	// stopped and restored; the other scripting helpers; a pulsing icon and a fading text.
 	[Fact]
 	public void TimersRandomPicksAndCollisionsFireTheirEventLists()
 	{
@@ -321,7 +321,7 @@ public class LevelExtrasTests : PlayTests
 		Assert.True((upsideDown.position - look.transform.position).normalized == look.transform.forward);
 		Assert.True(Vector3.Dot(look.transform.right, upsideDown.right) > 0);
 
-		// A fade plays its done list once, as its fade-out ends.
+		// A fade plays its done list once, near the end of its fade-out.
 		GameObject faded = Scenes.Shape("Faded"), marks = new GameObject("Marks");
 		faded.AddComponent<ggFadeMaterial>().m_EvenToPlayOnceFadingDone =
 			List(on, Event<ggEventSpawnGameObject>(on, e => { e.PrefabToInstantiate = prefab; e.ParentGameObject = marks; }));
