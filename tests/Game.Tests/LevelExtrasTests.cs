@@ -229,8 +229,8 @@ public class LevelExtrasTests : PlayTests
 		Assert.DoesNotContain("Welcome to the station!", host.Look());
 	}
 
-	// What the levels don't use yet: a timer, a random pick and a collision firing lists of the other events; a pulsing
-	// icon and a fading text.
+	// What the levels don't use yet: a timer, a random pick and a collision firing lists of the other events, those lists
+	// stopped and restored; the other scripting helpers; a pulsing icon and a fading text.
 	[Fact]
 	public void TimersRandomPicksAndCollisionsFireTheirEventLists()
 	{
@@ -274,6 +274,70 @@ public class LevelExtrasTests : PlayTests
 		Assert.True(mortal == null);
 		Assert.True(body.transform.position.z > 2);
 
+		// Disabling a list puts back the body's settings however often it ran; a list that never ran leaves them.
+		Rigidbody heavy = new GameObject("Heavy").AddComponent<Rigidbody>();
+		System.Func<ggEventListHolder> weigh = () => List(on, Event<ggEventControlRigidbody>(on, e => { e.m_Rigidbody = heavy; e.m_OverrideMass = true; e.m_NewMass = 5; }));
+		ggEventListHolder twice = weigh(), never = weigh();
+		twice.Apply();
+		twice.Apply();
+		Assert.Equal(5, heavy.mass);
+		twice.enabled = false;
+		Assert.Equal(1, heavy.mass);
+		never.enabled = false;
+		Assert.Equal(1, heavy.mass);
+
+		// A speed multiplier of 2 with no duration doubles a body's speed and keeps it so.
+		Rigidbody sped = new GameObject("Sped").AddComponent<Rigidbody>();
+		sped.useGravity = false;
+		sped.velocity = new Vector3(0, 0, 1);
+		sped.gameObject.AddComponent<ggComponentRigidbodyTemporarySpeedMultiplier>().m_Params = new float[] { 2, 0 };
+		Frames(0.2f);
+		Assert.Equal(2, sped.velocity.z, 3);
+
+		// Stopping a list's coroutines drops its delayed events.
+		GameObject held = new GameObject("Held");
+		held.SetActive(false);
+		ggEventListHolder delayed = List(on, Event<ggEventActivateGameObject>(on, e => { e.GameObject = held; e.m_Delay = 1; }));
+		delayed.Apply();
+		Frames(0.5f);
+		delayed.FNC_StopAllCoroutines();
+		Frames(1);
+		Assert.False(held.activeSelf);
+
+		// A move that goes nowhere, then a move three up: the object goes up.
+		GameObject lift = new GameObject("Lift");
+		ggMoveGameObject move = lift.AddComponent<ggMoveGameObject>();
+		move.m_Duration = 1;
+		Frames(0.1f);
+		move.InitPlay(null, 1, new Vector3(0, 3, 0), Vector3.zero, null, ggMoveGameObject.eInterpolationType.Linear);
+		Frames(1.1f);
+		Assert.Equal(3, lift.transform.position.y, 2);
+
+		// An instance made at a spawn point faces the way the point does.
+		Transform spawnPoint = new GameObject("SpawnPoint").transform;
+		spawnPoint.rotation = Quaternion.Euler(0, 90, 0);
+		Assert.True(spawnPoint.forward == ggGameObjectInstancer.Instantiate(prefab, spawnPoint, false).transform.forward);
+
+		// A camera kept upright behind a tilted, upside-down target turns its half turn about its own forward: it still
+		// looks at the target, its right along the target's.
+		Transform upsideDown = new GameObject("UpsideDown").transform;
+		upsideDown.rotation = Quaternion.Euler(30, 0, 180);
+		ggLocalLookAtCamera look = new GameObject("Look").AddComponent<ggLocalLookAtCamera>();
+		look.m_TargetTransform = upsideDown;
+		look.m_LockY = true;
+		look.Compute();
+		Assert.True((upsideDown.position - look.transform.position).normalized == look.transform.forward);
+		Assert.True(Vector3.Dot(look.transform.right, upsideDown.right) > 0);
+
+		// A fade plays its done list once, near the end of its fade-out.
+		GameObject faded = Scenes.Shape("Faded"), marks = new GameObject("Marks");
+		faded.AddComponent<ggFadeMaterial>().m_EvenToPlayOnceFadingDone =
+			List(on, Event<ggEventSpawnGameObject>(on, e => { e.PrefabToInstantiate = prefab; e.ParentGameObject = marks; }));
+		Frames(0.5f);
+		Assert.Equal(0, marks.transform.childCount);
+		Frames(0.7f);
+		Assert.Equal(1, marks.transform.childCount);
+
 		// A random pick never plays the same list twice running.
 		GameObject a = new GameObject("A"), b = new GameObject("B");
 		a.SetActive(false);
@@ -289,6 +353,32 @@ public class LevelExtrasTests : PlayTests
 		random.FNC_Setup();
 		Frames(0.1f);
 		Assert.True(a.activeSelf && b.activeSelf);
+
+		// Each timed action, stopped half way through its wait and set up again, fires once, a second after the new setup.
+		GameObject timed = new GameObject("Timed"), spawned = new GameObject("Spawned");
+		ggEventListHolder spawn = List(timed, Event<ggEventSpawnGameObject>(timed, e => { e.PrefabToInstantiate = prefab; e.ParentGameObject = spawned; }));
+		ggActionExecute execute = timed.AddComponent<ggActionExecute>();
+		ggActionExecuteMulti multi = timed.AddComponent<ggActionExecuteMulti>();
+		ggActionRepeat repeat = timed.AddComponent<ggActionRepeat>();
+		ggActionRandom pick = timed.AddComponent<ggActionRandom>();
+		execute.m_Timer = multi.m_Timer = repeat.m_Timer = pick.m_Timer = 1;
+		execute.m_PlayAtStartup = repeat.m_PlayAtStartup = pick.m_PlayAtStartup = false;
+		execute.m_EventListHolder = multi.m_EventListHolder = repeat.m_EventListHolder = spawn;
+		pick.m_EventListHolderList = new List<ggEventListHolder> { spawn };
+		Frames(0.02f);
+		timed.SendMessage("FNC_Setup");
+		Frames(0.5f);
+		timed.SendMessage("FNC_StopCoroutine");
+		timed.SendMessage("FNC_Setup");
+		Frames(0.9f);
+		Assert.Equal(0, spawned.transform.childCount);
+		Frames(0.2f);
+		Assert.Equal(4, spawned.transform.childCount);
+		// A random delay is drawn below the timer at each setup; the timer set stays.
+		execute.m_RandomTimer = true;
+		execute.FNC_Setup();
+		execute.FNC_Setup();
+		Assert.Equal(1, execute.m_Timer);
 
 		// A falling rock fires the ground's collision list.
 		GameObject ground = new GameObject("Ground"), splash = new GameObject("Splash");
