@@ -7,17 +7,13 @@ namespace Prime31
 	public class PlayGameServices
 	{
 		static bool s_SignedIn;
-		// Signed in once through the sign-in screen: only such a player is signed in silently.
-		static bool s_Authorized;
 
 		// The achievements unlocked so far (for tests).
 		internal static readonly List<string> UnlockedAchievements = new List<string>();
 
 		public static bool isSignedIn() { return s_SignedIn; }
 
-		public static void authenticate() { s_SignedIn = s_Authorized = true; }
-
-		public static void attemptSilentAuthentication() { s_SignedIn = s_Authorized; }
+		public static void authenticate() { s_SignedIn = true; }
 
 		public static void signOut() { s_SignedIn = false; }
 
@@ -34,7 +30,7 @@ namespace Prime31
 		// Back to the start state: signed out, nothing unlocked.
 		internal static void ResetState()
 		{
-			s_SignedIn = s_Authorized = false;
+			s_SignedIn = false;
 			UnlockedAchievements.Clear();
 		}
 	}
